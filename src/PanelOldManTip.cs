@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Tip panel whose only action is closing.
+/// </summary>
+public class PanelOldmanTip : PanelBase
+{
+    public void OnCloseClick()
+    {
+        close();
+    }
+
+}
