@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine.Networking;
 using System;
 using Newtonsoft.Json;
-using Spine;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using DG.Tweening;

@@ -30,7 +30,7 @@ public class PanelAddCoin : PanelBase
         }
         else
         {
-            UIMgr.getInstance().showTip("次数已耗尽",40);
+            UIMgr.getInstance().showTip("次数已耗尽", fontsize: 40);
         }
     }
     public void onCloseClick()

@@ -40,12 +40,12 @@ public class PanelAddGem : PanelBase
             }
             else
             {
-                UIMgr.getInstance().showTip("快递正在打包中...晚点再来吧~",40);
+                UIMgr.getInstance().showTip("快递正在打包中...晚点再来吧~", fontsize: 40);
             }
         }
         else
         {
-            UIMgr.getInstance().showTip("次数已耗尽",40);
+            UIMgr.getInstance().showTip("次数已耗尽", fontsize: 40);
         }
     }
     private void Update()

@@ -1,8 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
-using Utils;
 
 /// <summary>
 /// Plays a two-part opening animation and points the tutorial at the button while the guide is

@@ -1,7 +1,5 @@
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
-using Utils;
 using DG.Tweening;
 
 

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Utils;
 
 public class PanelConfirmSpecial : PanelBase {
 

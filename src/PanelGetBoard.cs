@@ -1,7 +1,6 @@
 using DG.Tweening;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 
 /// <summary>
@@ -72,7 +71,7 @@ public class PanelGetBoard : PanelBase
         // With no claims left, the board only shows a tip and plays no ad.
         if (NormalSingleton<DailyMgr>.Instance.count_getBoard == 0)
         {
-            UIMgr.getInstance().showTip("请明日再来", 40);
+            UIMgr.getInstance().showTip("请明日再来", fontsize: 40);
             return;
         }
 

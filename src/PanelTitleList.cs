@@ -1,4 +1,3 @@
-using Anytime;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using System;
-using Anytime;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

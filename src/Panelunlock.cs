@@ -1,4 +1,3 @@
-using Anytime;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

@@ -15,7 +15,7 @@ public class ResourceMgr
     /// 加载鸡场图片
     /// </summary>
     /// <returns></returns>
-    public static Sprite LoadImg(int index, int star)
+    public static Sprite LoadImg(int index, int star = 0)
     {
         // Paths follow "<index>_<star>". For example, index 2 and star 1 load
         // "ui/texture/chicken/2_1".

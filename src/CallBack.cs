@@ -1,0 +1,4 @@
+public delegate void CallBack();
+public delegate void CallBack<T>(T arg);
+public delegate void CallBack<T, X>(T arg1, X arg2);
+public delegate void CallBack<T, X, Y>(T arg1, X arg2, Y arg3);
