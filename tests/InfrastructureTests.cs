@@ -21,7 +21,7 @@ public class InfrastructureTests
     [Fact]
     public void LoadingTextClimbsToNinetyNinePercentBeforeTheSceneSwitch()
     {
-        TestGame.Boot(run: false);
+        TestGame.Boot(false);
         var seen = new List<int>();
         while (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "Home")
         {

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
@@ -13,15 +15,36 @@ using Xunit;
 /// </summary>
 public static class TestGame
 {
-    /// <summary>A fresh save folder, the first scene, and game time until the home screen stands.</summary>
-    public static void Boot(Action<string> prepareSave = null, bool run = true)
+    /// <summary>
+    /// A fresh save folder holding the given PlayerPrefs (key, value pairs: ints, strings, or
+    /// objects saved as JSON), the first scene, and game time until the home screen stands.
+    /// </summary>
+    public static void Boot(params object[] save) => Boot(true, save);
+
+    public static void Boot(bool run, params object[] save)
     {
         string dir = Path.Combine(Path.GetTempPath(), "chickenfarm-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", dir);
-        prepareSave?.Invoke(dir);
+        var ints = new Dictionary<string, int>();
+        var strings = new Dictionary<string, string>();
+        for (int i = 0; i < save.Length; i += 2)
+        {
+            if (save[i + 1] is int n)
+            {
+                ints[(string)save[i]] = n;
+            }
+            else
+            {
+                strings[(string)save[i]] = save[i + 1] as string ?? JsonConvert.SerializeObject(save[i + 1]);
+            }
+        }
+        File.WriteAllText(Path.Combine(dir, "playerprefs.json"), JsonConvert.SerializeObject(new { ints, floats = new { }, strings }));
         Start(run);
     }
+
+    /// <summary>A save past the intro and the tutorial, plus the given pairs.</summary>
+    public static object[] Passed(params object[] more) => new object[] { "isGuidePassed", 1, "CG", 1 }.Concat(more).ToArray();
 
     /// <summary>Leaves the game as a phone does (the save is written), then starts the program again.</summary>
     public static void Restart()
@@ -73,7 +96,9 @@ public static class TestGame
 
     public static string Show(string path = null) => Play.Show(path);
 
-    public static T Find<T>(string path) where T : Component => Play.Find(path).GetComponent<T>();
+    public static T Find<T>(string path) where T : Component => Play.Find(path)?.GetComponent<T>();
+
+    public static string Text(string path) => Find<UnityEngine.UI.Text>(path).text;
 
     public static UserDataMgr User => UserDataMgr.getInstance();
 }
