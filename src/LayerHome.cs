@@ -99,12 +99,13 @@ public class LayerHome : LayerBase
     }
 
     /// <summary>
-    /// 切到后台时记录退出时间，用于离线收益
+    /// 切到后台时存档，并记录退出时间用于离线收益
     /// </summary>
     void OnApplicationPause(bool paused)
     {
         if (paused)
         {
+            UserDataMgr.getInstance().savePlayerData();
             DataMgr.Set<int>(DataKey.TIMER_EXIT, Tools.GetCurTime());
         }
     }

@@ -274,6 +274,8 @@ public class UserDataMgr
         DataMgr.Set<string>(DataKey.FACTORIES_DATA, JsonConvert.SerializeObject(playerData.factoryDatas));
         playerData.storeroomData.stock = StringNumber.GetNumber(stock.value);
         DataMgr.Set<string>("playerData", JsonConvert.SerializeObject(playerData));
+        // 说话进度由鸡场直接累加，随存档一并保存
+        DataMgr.Set<string>("talkIndexDic", JsonConvert.SerializeObject(talkIndexDic));
     }
 
     #region 货币

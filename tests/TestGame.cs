@@ -87,11 +87,15 @@ public static class TestGame
 
     public static void Wait(float seconds) => EngineLoop.Run(seconds);
 
-    /// <summary>Calls a handler as the start's click command does; fails the test if it is not there.</summary>
+    /// <summary>
+    /// Calls a handler as the start's click command does, then lets half a second pass, as a
+    /// player's next tap would; fails the test if the handler is not there or throws.
+    /// </summary>
     public static void Click(string path, string method)
     {
         string result = Play.Click(path, method);
         Assert.StartsWith("clicked", result);
+        Wait(0.5f);
     }
 
     public static string Show(string path = null) => Play.Show(path);

@@ -90,12 +90,14 @@ public static class Play
         }
         foreach (Component c in go.GetComponents<Component>())
         {
-            MethodInfo m = c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public, Type.EmptyTypes);
+            // A handler that takes event data (a tap on a toggle) gets none, as nothing is drawn.
+            MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                .FirstOrDefault(x => x.Name == method && x.GetParameters().All(p => !p.ParameterType.IsValueType));
             if (m != null)
             {
                 try
                 {
-                    m.Invoke(c, null);
+                    m.Invoke(c, new object[m.GetParameters().Length]);
                 }
                 catch (TargetInvocationException e)
                 {

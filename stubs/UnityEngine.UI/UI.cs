@@ -29,6 +29,9 @@ namespace UnityEngine.UI
 
     public class Toggle : MonoBehaviour
     {
+        /// <summary>A tap flips the toggle.</summary>
+        public void OnPointerClick(PointerEventData eventData) => isOn = !isOn;
+
         bool on;
         public UnityEvent<bool> onValueChanged { get; } = new UnityEvent<bool>();
 

@@ -179,6 +179,14 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>()
         {
+            if (go.prefabMade && typeof(T).Namespace == "UnityEngine.UI" && !transform.SelfAndDescendants().Any(t => t.gameObject.FindComponent(typeof(T), false) != null))
+            {
+                // The list the prefab would hold: Engine.PrefabListLength children named as Unity names list items.
+                for (int i = 0; i < Engine.PrefabListLength; i++)
+                {
+                    transform.FindChild("Item " + i, true).gameObject.GetComponent(typeof(T));
+                }
+            }
             var list = new List<T>();
             foreach (Transform t in transform.SelfAndDescendants())
             {

@@ -76,6 +76,8 @@ namespace UnityEngine
 
         /// <summary>Length of every array field that the stand-in fills on an object made from a prefab.</summary>
         internal const int PrefabArrayLength = 16;
+        /// <summary>Number of UI components that GetComponentsInChildren makes on an object from a prefab that holds none.</summary>
+        internal const int PrefabListLength = 4;
 
         internal sealed class Invocation
         {
