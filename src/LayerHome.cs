@@ -32,6 +32,12 @@ public class LayerHome : LayerBase
     public Image img_lvBar;
     public Transform node_lvup;
     public Transform node_bookRed;
+    /// <summary>
+    /// 转盘宝箱可领、快递可领、可持股公司的红点
+    /// </summary>
+    public Transform node_luckyRed;
+    public Transform node_expressRed;
+    public Transform node_rankRed;
 
     [Header("底部UI")]
     public Transform node_storeroom_btnLvup;
@@ -121,6 +127,9 @@ public class LayerHome : LayerBase
         text_need.text = canLvup ? "可升级" : "升级还需" + (need - user.curLvCoin).getStr2();
         img_lvBar.fillAmount = canLvup ? 1f : user.curLvCoin / need;
         node_lvup.gameObject.SetActive(canLvup);
+        node_luckyRed.gameObject.SetActive(NormalSingleton<DailyMgr>.Instance.CheckLuckyRed());
+        node_expressRed.gameObject.SetActive(NormalSingleton<DailyMgr>.Instance.IsCanGetExpress());
+        node_rankRed.gameObject.SetActive(NormalSingleton<RankMgr>.Instance.GetCompanyListCanHoldSharesState());
     }
 
     /// <summary>

@@ -621,7 +621,7 @@ public class UserDataMgr
 
     #region 图鉴
     /// <summary>
-    /// 解锁道具；道具序号即获得 30% 加成的鸡场序号
+    /// 解锁道具
     /// </summary>
     public void onUnlockBookData(int bookIndex)
     {
@@ -629,9 +629,6 @@ public class UserDataMgr
         {
             list_bookData_unlock.Add(bookIndex);
             DataMgr.Set<string>("list_bookData_unlock", JsonConvert.SerializeObject(list_bookData_unlock));
-            list_propBuff_factoryIndex.Add(bookIndex);
-            DataMgr.Set<string>("list_propBuff_factoryIndex", JsonConvert.SerializeObject(list_propBuff_factoryIndex));
-            EventCenter.Broadcast<int>(EventType.propBuff, bookIndex);
         }
     }
 
