@@ -783,6 +783,11 @@ public class FactoryCtrl : MonoBehaviour
     {
     }
 
+    private void OnDestroy()
+    {
+        removeEvent();
+    }
+
     public void onAdClick()
     {
         UnityToIOS.Shock2();

@@ -9,6 +9,7 @@ public class PanelBook : PanelBase
     void Start()
     {
         InitScrollView();
+        MoveToNew();
         // Unlocked count against the total number of prop entries.
         text_count.text =string.Format( "已收集：{0}/{1}",UserDataMgr.getInstance().list_bookData_unlock.Count,ConfigDataMgr.getInstance().bookDatas_prop.Count);
 

@@ -67,7 +67,7 @@ public class PanelMyRecord : PanelBase
 
     public void OnSettingClick()
     {
-
+        UIMgr.getInstance().AddPanelByName("PanelSetting");
     }
     public void OnTitleListClick()
     {

@@ -422,7 +422,7 @@ public class PanelNormalBuff : PanelBase
         if(UserDataMgr.getInstance().gem >= cost)
         {
             AudioSourceManager.getInstance().PlayAudio("cost",1,false);
-            UserDataMgr.getInstance().onGemChange(cost);
+            UserDataMgr.getInstance().onGemChange(cost, false);
             GetReward();
             if (type == 1)
             {

@@ -68,17 +68,21 @@ public static class Play
         go.name = name;
     }
 
-    /// <summary>Finds an active object by name or by the end of its path, e.g. "factory0/node/mask/btn_unlockCoin".</summary>
+    /// <summary>
+    /// Finds an active object by name or by the end of its path, e.g. "factory0/node/mask"; a
+    /// trailing [k] takes the k-th match (from 0) among objects of the same name, e.g. a list's cells.
+    /// </summary>
     public static GameObject Find(string path)
     {
-        foreach (Transform t in Roots().SelectMany(r => All(r)))
+        int k = 0;
+        if (path.EndsWith("]") && path.Contains("["))
         {
-            if (t.gameObject.activeInHierarchy && ("/" + PathOf(t)).EndsWith("/" + path))
-            {
-                return t.gameObject;
-            }
+            k = int.Parse(path.Substring(path.LastIndexOf('[') + 1).TrimEnd(']'));
+            path = path.Substring(0, path.LastIndexOf('['));
         }
-        return null;
+        return Roots().SelectMany(r => All(r))
+            .Where(t => t.gameObject.activeInHierarchy && ("/" + PathOf(t)).EndsWith("/" + path))
+            .Select(t => t.gameObject).Skip(k).FirstOrDefault();
     }
 
     public static string Click(string path, string method)
