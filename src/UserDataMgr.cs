@@ -399,6 +399,11 @@ public class UserDataMgr
         onCoinChange(unlockCost, false);
         playerData.factoryDatas[factoryIndex].level = 1;
         savePlayerData();
+        // 引导第3步解锁鸡场后进入下一步
+        if (!isGuidePassed)
+        {
+            EventCenter.Broadcast(EventType.ShowGuide);
+        }
     }
 
     public void onFactoryLvup(int factoryIndex)
