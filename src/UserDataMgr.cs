@@ -198,7 +198,6 @@ public class UserDataMgr
         }
         list_bookData_unlock = GetJson("list_bookData_unlock", new List<int>());
         list_bookData_red_prop = GetJson("list_bookData_red_prop", new List<int>());
-        list_propBuff_factoryIndex = GetJson("list_propBuff_factoryIndex", new List<int>());
 
         sum_signinWeeklyCount = DataMgr.Get<int>("sum_signinWeeklyCount");
         flyEggIndex = DataMgr.Get<int>("flyEggIndex");

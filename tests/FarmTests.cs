@@ -132,7 +132,7 @@ public class FarmTests
         farms[1].star = 3;
         TestGame.Boot(TestGame.Passed("playerlv", 5, "factories_data", farms, "factories_skin_list", new[] { 0, 3 }.Concat(new int[38]).ToArray()));
         TestGame.Click("factory1", "onLvupClick");
-        TestGame.Click("PanelSkin/Item 1", "OnPointerClick");
+        TestGame.Click("PanelSkin/Item_1", "OnPointerClick");
         TestGame.Click("PanelSkin", "ClickConfirm");
         Assert.Equal(1, FactoriesMgr.Instance.GetSkinByIndex(1));
         TestGame.Wait(1);

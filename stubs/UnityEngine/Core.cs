@@ -181,10 +181,10 @@ namespace UnityEngine
         {
             if (go.prefabMade && typeof(T).Namespace == "UnityEngine.UI" && !transform.SelfAndDescendants().Any(t => t.gameObject.FindComponent(typeof(T), false) != null))
             {
-                // The list the prefab would hold: Engine.PrefabListLength children named as Unity names list items.
+                // The list the prefab would hold: Engine.PrefabListLength children named Item_0, Item_1…
                 for (int i = 0; i < Engine.PrefabListLength; i++)
                 {
-                    transform.FindChild("Item " + i, true).gameObject.GetComponent(typeof(T));
+                    transform.FindChild("Item_" + i, true).gameObject.GetComponent(typeof(T));
                 }
             }
             var list = new List<T>();
