@@ -130,6 +130,27 @@ public class DailyTests
     }
 
     [Fact]
+    public void WheelSlotsAreDrawnByTheirWeights()
+    {
+        TestGame.Boot(TestGame.Passed());
+        TestGame.Click("LayerHome", "onTurntableClick");
+        var wheel = TestGame.Find<PanelTurntable>("PanelTurntable");
+        var draw = typeof(PanelTurntable).GetMethod("getRandomIndex", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        var slot = typeof(PanelTurntable).GetField("curClaimIndex", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        int[] counts = new int[8];
+        for (int i = 0; i < 20000; i++)
+        {
+            draw.Invoke(wheel, null);
+            counts[(int)slot.GetValue(wheel)]++;
+        }
+        int[] weights = { 10, 22, 15, 22, 7, 15, 2, 7 };
+        for (int i = 0; i < 8; i++)
+        {
+            Assert.InRange(counts[i] / 200f, weights[i] - 1.5f, weights[i] + 1.5f);
+        }
+    }
+
+    [Fact]
     public void WheelBoxesOpenAtThreeSixAndTenSpinsOnce()
     {
         TestGame.Boot(TestGame.Passed("lastLoginDay", Tools.GetCurDayTime(), "cout_lucky", 2, "luckyBoxState", "[0,0,0]"));
