@@ -345,10 +345,12 @@ public class UserDataMgr
         EventCenter.Broadcast(EventType.boardChange);
     }
 
+    /// <summary>
+    /// 库存随每个蛋变化，随 playerData 一起存档（切到后台时必存）
+    /// </summary>
     public void onStockChange(BigInt count, bool isAdd)
     {
         stock = isAdd ? stock + count : stock - count;
-        savePlayerData();
     }
     #endregion
 
