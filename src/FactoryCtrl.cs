@@ -858,7 +858,7 @@ public class FactoryCtrl : MonoBehaviour
     {
         if (adCountList[0] >= adCountList[1])
         {
-            onUnlock();
+            onUnlock(false);
             UIMgr.getInstance().AddPanelByName("PanelunlockTip", 0, () =>
             {
                 var panel = UIMgr.getInstance().panelParent.Find("PanelunlockTip").GetComponent<PanelunlockTip>();
@@ -870,13 +870,13 @@ public class FactoryCtrl : MonoBehaviour
     /// <summary>
     /// The analytics code step grows by 3 per plot: plot 0 → ads_RV_52, plot 2 → ads_RV_58.
     /// </summary>
-    public void onUnlock()
+    public void onUnlock(bool payCoin = true)
     {
         int ads_LV = 52 + index * 3;
         UnityToIOS.UMEvent_GarbeNix("ads_RV_" + ads_LV);
         Debug.Log("鸡场" + index + "解锁，代码ads_RV_" + ads_LV);
         // The unlock is saved before data_cur is rebuilt, so the new info reads the opened level.
-        UserDataMgr.getInstance().onFactoryOpen(data_cur.index, data_cur.unlockCost);
+        UserDataMgr.getInstance().onFactoryOpen(data_cur.index, payCoin ? data_cur.unlockCost : new BigInt());
         open = true;
         data_cur = new Data_factoryInfo(index);
         refreshOpenState();

@@ -4,14 +4,11 @@ using UnityEngine;
 public class Nofication1 : MonoBehaviour {
 
 	/// <summary>
-	/// Builds a time for today at the given clock time; hour must be 0–23, otherwise DateTime
-	/// throws.
+	/// Builds a time from today's midnight plus the given hours, minutes and seconds; an hour of 24
+	/// or more falls on a later day.
 	/// </summary>
 	public static void NotificationMessage(string message, int hour, int min, int sec, bool isRepeatDay, string title) {
-		int year = DateTime.Now.Year;
-		int month = DateTime.Now.Month;
-		int day = DateTime.Now.Day;
-		DateTime newDate = new DateTime(year, month, day, hour, min, sec);
+		DateTime newDate = DateTime.Today.AddSeconds(hour * 3600 + min * 60 + sec);
 		NotificationMessage(message, newDate, isRepeatDay, title);
 	}
 
@@ -33,7 +30,7 @@ public class Nofication1 : MonoBehaviour {
 				string message = string.Format("{0}已完成，快来领取奖励吧", ConfigDataMgr.getInstance().orderDatas[UserDataMgr.getInstance().curOrderIndex].title);
 				int count = UserDataMgr.getInstance().orderClaimTargetTime - Tools.GetCurDayTime();
 				// Count is seconds from the current day time to the target, split into hour,
-				// minute and second; a value of 86400 or more gives an hour above 23 and throws.
+				// minute and second; a value of 86400 or more falls on the next day.
 				Nofication1.NotificationMessage(message, count / 3600, count % 3600 / 60, count % 60, true, "订单");
 			}
 			if(NormalSingleton<DailyMgr>.Instance.timeStamp_nextExpress>=Tools.GetCurTime()) {

@@ -4,7 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Overlay that flies a burst of pooled "fly" sprites from a source point to the coin, gem or star
-/// counter and credits the amount once the burst is fully scheduled.
+/// counter and credits coins or gems once the burst is fully scheduled (stars are credited by the
+/// caller).
 /// </summary>
 public class PanelGemAnim : MonoBehaviour
 {
@@ -112,8 +113,6 @@ public class PanelGemAnim : MonoBehaviour
             tip.transform.localRotation = Quaternion.Euler(0, 0, 0);
 
             tip.GetComponent<Tip>().ShowTip("+" + count, 5, new Vector3(50, -20), 28, "#FFFFFF");
-            // Stars are credited through onGemChange.
-            UserDataMgr.getInstance().onGemChange(count, true);
 
         }
     }
@@ -187,9 +186,8 @@ public class PanelGemAnim : MonoBehaviour
         {
             go.transform.position = starTrs2.position;
         }
-        // The star child isn't deactivated here, so a pooled sprite last used for stars may show
-        // both star and gem.
         go.transform.Find("coin").gameObject.SetActive(false);
+        go.transform.Find("star").gameObject.SetActive(false);
         go.transform.Find("gem").gameObject.SetActive(true);
         go.transform.localScale = Vector3.one;
 

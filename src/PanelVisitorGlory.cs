@@ -52,9 +52,7 @@ public class PanelVisitorGlory : PanelBase
 		close();
 		LayerHome.getInstance().openConfrim(5, gloryCount * 3, delegate
 		{
-			// Adds twice the base amount even though three times is shown, so the base amount is
-			// assumed to come from elsewhere.
-			UserDataMgr.getInstance().AddVisitorGlory(gloryCount * 2);
+			UserDataMgr.getInstance().AddVisitorGlory(gloryCount * 3);
 		});
 	}
 

@@ -65,8 +65,8 @@ public class RankMgr : NormalSingleton<RankMgr>
     {
         list_rankdata.Sort((l, r) =>
         {
-            // Sorts by value, highest first.
-            return l.GetValue() == r.GetValue() ? (l.index == 24 ? 0 : 1) :
+            // Sorts by value, highest first; on a tie the player sorts above the company.
+            return l.GetValue() == r.GetValue() ? (l.index == 24 ? -1 : r.index == 24 ? 1 : 0) :
             (l.GetValue() < r.GetValue() ? 1 : -1);
         });
     }

@@ -28,7 +28,7 @@ public class StoreroomCtrl : MonoBehaviour
     /// <summary>
     /// 当前车速
     /// </summary>
-    public float speed = 1f;
+    public float speed { get { return getSpeed(); } }
 
     private bool isDeparted;
 
@@ -77,11 +77,11 @@ public class StoreroomCtrl : MonoBehaviour
     }
 
     /// <summary>
-    /// 正常车速
+    /// 正常车速：仓库面板的运输速度（1级100，每级+1）与100之比
     /// </summary>
     public float getSpeed()
     {
-        return 1f;
+        return (100 + UserDataMgr.getInstance().playerData.storeroomData.level - 1) / 100f;
     }
 
     public void HideCarLvUpTip()

@@ -120,9 +120,7 @@ public class SuccessTip : MonoBehaviour
         switch (data.type)
         {
             case 0:
-                // The star lookup uses data.index + 1 while the image uses data.index, so the two
-                // are offset by one.
-                img_icon.overrideSprite = ResourceMgr.LoadImg(data.index, UserDataMgr.getInstance().GetFactoryStarByIndex(data.index + 1));
+                img_icon.overrideSprite = ResourceMgr.LoadImg(data.index, UserDataMgr.getInstance().GetFactoryStarByIndex(data.index));
                 img_icon.transform.localScale = Vector3.one * 0.5f;
                 this.text_title.text = "升阶成功";
                 break;

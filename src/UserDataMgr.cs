@@ -271,7 +271,7 @@ public class UserDataMgr
     {
         FactoriesMgr.Instance.list_factoryDatas = playerData.factoryDatas;
         DataMgr.Set<string>(DataKey.FACTORIES_DATA, JsonConvert.SerializeObject(playerData.factoryDatas));
-        playerData.storeroomData.stock = StringNumber.GetNumber(stock.value);
+        playerData.storeroomData.stock = new Number(double.Parse(stock.value), 0);
         DataMgr.Set<string>("playerData", JsonConvert.SerializeObject(playerData));
         // 说话进度由鸡场直接累加，随存档一并保存
         DataMgr.Set<string>("talkIndexDic", JsonConvert.SerializeObject(talkIndexDic));
@@ -644,6 +644,7 @@ public class UserDataMgr
         {
             list_bookData_red_prop.Add(bookIndex);
             DataMgr.Set<string>("list_bookData_red_prop", JsonConvert.SerializeObject(list_bookData_red_prop));
+            LayerHome.getInstance().refreshBookRed();
         }
     }
 

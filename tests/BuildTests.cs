@@ -127,10 +127,13 @@ public class BuildTests
         TestGame.Click("cell1", "OnVisitorClick");
         TestGame.Click("PanelVisitorGlory", "OnAdClaimClick");
         TestGame.Wait(1);
+        int gem = TestGame.User.gem;
         TestGame.Click("PanelConfirm", "claim");
         TestGame.Wait(2);
-        Assert.Equal(236, TestGame.User.GetGlory());
-        Assert.Equal("236/500", TestGame.Text("LayerBuild/text_curGlory"));
+        // The ad pays the three times shown, in glory only.
+        Assert.Equal(239, TestGame.User.GetGlory());
+        Assert.Equal("239/500", TestGame.Text("LayerBuild/text_curGlory"));
+        Assert.Equal(gem, TestGame.User.gem);
     }
 
     [Fact]

@@ -60,6 +60,7 @@ public class DailyTests
         int prop = ConfigDataMgr.getInstance().dic_prop[1].index;
         Assert.Contains(prop, TestGame.User.list_bookData_unlock);
         Assert.Contains(prop, TestGame.User.list_bookData_red_prop);
+        Assert.True(LayerHome.getInstance().node_bookRed.gameObject.activeSelf);
         TestGame.Click("PanelSigninConfirm", "onCloseClick");
         Claim();
         Assert.Equal(30, Gems);
@@ -188,6 +189,10 @@ public class DailyTests
         DailyMgr.Instance.count_express = 0;
         TestGame.Click("PanelAddGem", "onAdClick");
         Assert.Contains("次数已耗尽", TestGame.Show("PanelTip"));
+        // The next express is at midnight: leaving the game then schedules its reminder.
+        DailyMgr.Instance.timeStamp_nextExpress = Tools.GetNextDayTime();
+        EngineLoop.Pause(true);
+        Assert.Empty(EngineLoop.Exceptions);
     }
 
     [Fact]
@@ -203,6 +208,9 @@ public class DailyTests
         TestGame.Wait(1);
         Claim();
         Assert.Equal(TestGame.User.GetRewardForAddCoin().value, TestGame.User.coin.value);
+        // The claim uses one of the day's free coins, not a free gem.
+        Assert.Equal(4, PlayerPrefs.GetInt(DataKey.DAILY_COUNT_ADD_COIN));
+        Assert.Equal(6, DailyMgr.Instance.count_express);
 
         DailyMgr.Instance.count_addCoin = 0;
         TestGame.Click("LayerHome", "onAddCoinClick");

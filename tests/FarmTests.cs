@@ -19,6 +19,8 @@ public class FarmTests
         TestGame.Wait(5);
         TestGame.Click("PanelunlockTip", "ClickClose");
         Assert.Equal(1, Level(1));
+        // The ad pays for the early unlock: no coins are taken.
+        Assert.True(TestGame.User.coin >= new BigInt(100000));
         Assert.Equal(new[] { 1, 1 }, TestGame.User.getUnlockAdCount(1, 1));
         TestGame.Restart();
         Assert.Equal(1, Level(1));
@@ -107,6 +109,10 @@ public class FarmTests
         Assert.Equal(1, FactoriesMgr.Instance.GetSkinByIndex(1));
         Assert.Equal(1, PlayerPrefs.GetInt("starup_times"));
         Assert.False(TestGame.User.IsSuccessTipPause);
+        // After the task's banner, the star-up banner shows this farm at its new star.
+        TestGame.Wait(3.5f);
+        Assert.Contains("升阶成功", TestGame.Show("node_successTip"));
+        Assert.Equal("ui/texture/chicken/1_1", TestGame.Find<SuccessTip>("node_successTip").img_icon.overrideSprite.name);
     }
 
     [Fact]
@@ -175,11 +181,30 @@ public class FarmTests
         Assert.True(taken > 0 && taken % load == 0);
         TestGame.Restart();
         Assert.Equal(2, TestGame.User.playerData.storeroomData.level);
+        // The stock is saved with every digit of a plain number.
+        TestGame.User.stock = new BigInt(4990);
+        TestGame.User.savePlayerData();
+        PlayerData saved = Newtonsoft.Json.JsonConvert.DeserializeObject<PlayerData>(PlayerPrefs.GetString("playerData"));
+        Assert.Equal("4990", ExpandClass.GetBigInt(saved.storeroomData.stock).value);
 
         TestGame.User.coin = new BigInt();
         TestGame.Click("LayerHome", "onStoreroomLvupClick");
         TestGame.Click("PanelStoreroomLvup", "onLvupClick");
         Assert.Contains("金币不足", TestGame.Show("PanelTip"));
+    }
+
+    [Fact]
+    public void CarsRunAtTheSpeedTheStoreroomLevelGives()
+    {
+        TestGame.Boot(TestGame.Passed());
+        TestGame.User.playerData.storeroomData.level = 11;
+        TestGame.User.onStockChange(new BigInt(100000000), true);
+        TestGame.Wait(10);
+        int payouts = 0;
+        EventCenter.AddListener<BigInt>(EventType.ShowCoinTip, profit => payouts++);
+        TestGame.Wait(120);
+        // Speed 110 of 100: a car leaves every 3 s / 1.1, 44 in two minutes (40 at level 1).
+        Assert.InRange(payouts, 43, 45);
     }
 
     [Fact]

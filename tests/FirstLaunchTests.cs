@@ -81,7 +81,9 @@ public class FirstLaunchTests
         Assert.Equal(23, RankMgr.Instance.rank);
 
         TestGame.Click("LayerHome", "onRankClick");
+        // The hand points at the last row, the company just overtaken, and buying it saves its index.
         TestGame.Click("PanelRank/content/prefab(Clone)[24]", "ClickHoldShares");
+        Assert.Equal("[23]", PlayerPrefs.GetString(DataKey.RANK_HOLDSHARES_LIST));
         TestGame.Click("PanelBuyCompanyConfirm", "ClickClose");
         TestGame.Click("PanelRank", "OnClose");
         TestGame.Wait(1);

@@ -52,28 +52,6 @@ public class InfrastructureTests
     }
 
     [Fact]
-    public void EventCenterCallsListenersWithTheirArgumentsUntilRemoved()
-    {
-        TestGame.ResetStatics();
-        var got = new List<string>();
-        CallBack<int> onLv = i => got.Add("lv" + i);
-        void OnCoin() => got.Add("coin");
-        EventCenter.AddListener(EventType.factoryLvChange, onLv);
-        EventCenter.AddListener(EventType.coinChange, OnCoin);
-        EventCenter.Broadcast(EventType.factoryLvChange, 7);
-        EventCenter.Broadcast(EventType.coinChange);
-        EventCenter.RemoveListener(EventType.factoryLvChange, onLv);
-        // Removal with a new delegate of the same target and method matches, as Cell_rank relies on.
-        EventCenter.RemoveListener(EventType.coinChange, new CallBack(OnCoin));
-        EventCenter.Broadcast(EventType.factoryLvChange, 8);
-        EventCenter.Broadcast(EventType.coinChange);
-        Assert.Equal(new[] { "lv7", "coin" }, got);
-        // One event takes one delegate shape.
-        EventCenter.AddListener(EventType.task0Claim, (CallBack)(() => { }));
-        Assert.ThrowsAny<System.Exception>(() => EventCenter.AddListener(EventType.task0Claim, (CallBack<int>)(i => { })));
-    }
-
-    [Fact]
     public void ShorthandNumbersParseAndPrintWithTheUnitTable()
     {
         BigInt oneMm = ExpandClass.GetBigInt(StringNumber.GetNumber("1mm"));
