@@ -100,6 +100,10 @@ public class LayerHome : LayerBase
             scrollRect.enabled = false;
             UIMgr.getInstance().AddPanelByName("PanelGuide");
         }
+        else if (UserDataMgr.getInstance().outLineReward > 0)
+        {
+            UIMgr.getInstance().AddPanelByName("Paneloutline");
+        }
         InvokeRepeating("ShowFlyEgg", flyEggInterval, flyEggInterval);
         InvokeNextAccident();
     }

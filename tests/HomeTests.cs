@@ -94,10 +94,20 @@ public class HomeTests
     [Fact]
     public void OfflineIncomeIsTheFarmsOutputSinceTheExitTime()
     {
-        TestGame.Boot(TestGame.Passed("factories_data", Farms(5), "timer_exit", Tools.GetCurTime() - 100));
+        TestGame.Boot(TestGame.Passed("playerlv", 2, "factories_data", Farms(5), "timer_exit", Tools.GetCurTime() - 100));
         BigInt perSecond = FactoriesMgr.Instance.GetAllCapacity();
+        BigInt reward = TestGame.User.outLineReward;
         Assert.True(perSecond > 0);
-        Assert.True(TestGame.User.outLineReward >= perSecond * 100 && TestGame.User.outLineReward <= perSecond * 104);
+        Assert.True(reward >= perSecond * 100 && reward <= perSecond * 104);
+
+        // The home screen offers it; the ad pays three times and counts for task 6.
+        Assert.Equal(reward.getStr2(), TestGame.Text("Paneloutline/text_reward"));
+        TestGame.Click("Paneloutline", "onAdClick");
+        TestGame.Wait(1);
+        TestGame.Click("PanelConfirm", "claim");
+        TestGame.Wait(2);
+        Assert.True(TestGame.User.coin >= reward * 3);
+        Assert.Equal(1, DailyMgr.Instance.dic_daily[6][0]);
 
         // Leaving writes the exit time; a quick return brings almost nothing.
         TestGame.Restart();
