@@ -60,6 +60,11 @@ public class DailyTests
         int prop = ConfigDataMgr.getInstance().dic_prop[1].index;
         Assert.Contains(prop, TestGame.User.list_bookData_unlock);
         Assert.Contains(prop, TestGame.User.list_bookData_red_prop);
+        // The day cells mark the three claimed days.
+        for (int day = 0; day < 7; day++)
+        {
+            Assert.Equal(day < 3, Play.Find("PanelSigninWeekly/" + day + "/img_claimed") != null);
+        }
         Assert.True(LayerHome.getInstance().node_bookRed.gameObject.activeSelf);
         TestGame.Click("PanelSigninConfirm", "onCloseClick");
         Claim();

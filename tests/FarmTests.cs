@@ -113,6 +113,8 @@ public class FarmTests
         TestGame.Wait(3.5f);
         Assert.Contains("升阶成功", TestGame.Show("node_successTip"));
         Assert.Equal("ui/texture/chicken/1_1", TestGame.Find<SuccessTip>("node_successTip").img_icon.overrideSprite.name);
+        // Once its stars have played, the farm is still on screen.
+        Assert.NotNull(Play.Find("factory1"));
     }
 
     [Fact]

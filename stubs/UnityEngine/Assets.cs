@@ -39,12 +39,24 @@ namespace UnityEngine
             return asset;
         }
 
-        /// <summary>A prefab: a template named after the path's last segment, carrying the game's component of that name if there is one.</summary>
+        /// <summary>
+        /// A prefab: a template named after the path's last segment, carrying the game's component of that name if there is one,
+        /// and the children that its layout file (the path plus ".layout", lines of a child path and a component) lists.
+        /// </summary>
         public static Object Load(string path)
         {
             string name = path.Substring(path.LastIndexOf('/') + 1);
             componentTypes.TryGetValue(name.ToLowerInvariant(), out Type type);
-            return new GameObject(name, true) { templateType = type, prefabMade = true };
+            string layout = Path.Combine(Root, path + ".layout");
+            return new GameObject(name, true)
+            {
+                templateType = type,
+                prefabMade = true,
+                layout = File.Exists(layout)
+                    ? File.ReadLines(layout).Where(l => l.Length > 0 && l[0] != '#').Select(l => l.Split(' '))
+                        .Select(p => (p[0], componentTypes[p[1].ToLowerInvariant()])).ToList()
+                    : new List<(string, Type)>()
+            };
         }
 
         public static T Load<T>(string path) where T : Object

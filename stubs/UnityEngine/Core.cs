@@ -55,6 +55,8 @@ namespace UnityEngine
         internal bool dontDestroyOnLoad;
         /// <summary>Set on the templates that Resources.Load gives for prefabs; they are not in the scene.</summary>
         internal Type templateType;
+        /// <summary>The children a template's prefab holds: their paths and the game's component on each.</summary>
+        internal List<(string path, Type type)> layout;
         internal bool isTemplate;
 
         public string tag { get; set; } = "Untagged";

@@ -191,7 +191,8 @@ namespace UnityEngine
 
         /// <summary>
         /// What a prefab would hold: each serialized field (public, not HideInInspector) that is null gets a child
-        /// named after the field carrying that component, a blank asset, or an array of PrefabArrayLength of them.
+        /// named after the field carrying that component, a blank asset, or an array of PrefabArrayLength of them
+        /// (children of a holder child named after the field, as a prefab's list of nodes sits under a node of its own).
         /// </summary>
         static void FillSerializedFields(Component c)
         {
@@ -209,15 +210,17 @@ namespace UnityEngine
                 if (f.FieldType.IsArray)
                 {
                     var array = Array.CreateInstance(e, PrefabArrayLength);
+                    bool nodes = e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e);
+                    Transform holder = nodes ? c.transform.FindChild(f.Name, true) : c.transform;
                     for (int i = 0; i < array.Length; i++)
                     {
-                        array.SetValue(MakeFieldValue(c, e, f.Name + "_" + i), i);
+                        array.SetValue(MakeFieldValue(holder, e, f.Name + "_" + i), i);
                     }
                     f.SetValue(c, array);
                 }
                 else
                 {
-                    f.SetValue(c, MakeFieldValue(c, e, f.Name));
+                    f.SetValue(c, MakeFieldValue(c.transform, e, f.Name));
                 }
             }
         }
@@ -225,7 +228,7 @@ namespace UnityEngine
         static bool Fillable(Type type) => type == typeof(Color) || type == typeof(GameObject) || type == typeof(Sprite) || type == typeof(Material)
             || type == typeof(AudioClip) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract);
 
-        static object MakeFieldValue(Component owner, Type type, string childName)
+        static object MakeFieldValue(Transform parent, Type type, string childName)
         {
             if (type == typeof(Color))
             {
@@ -233,11 +236,11 @@ namespace UnityEngine
             }
             if (type == typeof(GameObject))
             {
-                return owner.transform.FindChild(childName, true).gameObject;
+                return parent.FindChild(childName, true).gameObject;
             }
             if (typeof(Component).IsAssignableFrom(type))
             {
-                Transform child = owner.transform.FindChild(childName, true);
+                Transform child = parent.FindChild(childName, true);
                 return typeof(Transform).IsAssignableFrom(type) ? child : child.gameObject.GetComponent(type);
             }
             return Resources.Blank(type, childName);
@@ -255,6 +258,15 @@ namespace UnityEngine
                 if (original.templateType != null)
                 {
                     AddComponent(go, original.templateType, true);
+                }
+                foreach (var (path, type) in original.layout)
+                {
+                    Transform child = go.transform;
+                    foreach (string childName in path.Split('/'))
+                    {
+                        child = child.FindChild(childName, true);
+                    }
+                    AddComponent(child.gameObject, type, true);
                 }
                 return go;
             }
