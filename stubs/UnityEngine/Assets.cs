@@ -1,6 +1,6 @@
 // Stand-in for Unity's assets, Resources, PlayerPrefs and built-in components (UnityEngine). Art is
 // a blank placeholder named by its path; text assets are the files under src/Resources/; prefabs are
-// templates that carry the game's component of the same name.
+// templates that carry the game's component of the same name and the children a layout file lists.
 using System;
 using System.Collections.Generic;
 using System.IO;
