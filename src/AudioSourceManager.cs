@@ -18,14 +18,19 @@ public class AudioSourceManager : MonoBehaviour
     {
         if (_instance == null)
         {
-            _instance = new AudioSourceManager();
+            _instance = new GameObject("AudioSourceManager").AddComponent<AudioSourceManager>();
         }
         return _instance;
     }
 
     private void Awake()
     {
-        // The most recent Awake becomes the shared instance.
+        // The first manager stays the shared instance; one from a reloaded scene removes itself.
+        if (_instance != null && _instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         _instance = this;
         DontDestroyOnLoad(gameObject);
 

@@ -141,8 +141,8 @@ public class BigInt {
     public static BigInt operator *(BigInt num1, int num2)
     {
         var num = new BigInt();
-        num.value = num1.value.Ride(num2);
-        num.positiveNumber = num1.positiveNumber;
+        num.value = num1.value.Ride(Math.Abs(num2));
+        num.positiveNumber = num1.positiveNumber == (num2 >= 0);
         return num;
     }
     /// <summary>
@@ -153,7 +153,7 @@ public class BigInt {
     {
         var num = new BigInt();
         // 1.5f becomes 150, so 40 × 1.5 gives "6000" and then /100 gives "60".
-        var num3 = (int)(Math.Round(num2, 2) * 100);
+        var num3 = (int)Math.Round(Math.Round(num2, 2) * 100);
         num.value = num1.value.Ride(num3);
         num.positiveNumber = num1.positiveNumber;
         // This relies on Divide dropping two trailing digits for a divisor of 100, so the product
@@ -182,9 +182,8 @@ public class BigInt {
     public static BigInt operator /(BigInt num1, string num2)
     {
         var num = new BigInt();
-        // The float quotient is turned into text, so a ratio below 1 gives a value with a decimal
-        // point, not a whole digit string.
-        num.value = num1.value.Divid1(num2).ToString();
+        // The float quotient is cut to its whole part, so a ratio below 1 gives "0".
+        num.value = ((long)num1.value.Divid1(num2)).ToString();
         num.positiveNumber = num1.positiveNumber;
         return num;
     }
@@ -236,11 +235,11 @@ public class BigInt {
         {
             if (num1.positiveNumber)
             {
-                return num1.value.Compare1(num2.ToString());
+                return num1.value.Compare1(Math.Abs(num2).ToString());
             }
             else
             {
-                return num2.ToString().Compare1(num1.value);
+                return Math.Abs(num2).ToString().Compare1(num1.value);
             }
 
         }
@@ -295,11 +294,11 @@ public class BigInt {
         {
             if (num1.positiveNumber)
             {
-                return num2.ToString().Compare1(num1.value);
+                return Math.Abs(num2).ToString().Compare1(num1.value);
             }
             else
             {
-                return num1.value.Compare1(num2.ToString());
+                return num1.value.Compare1(Math.Abs(num2).ToString());
             }
         }
         else
@@ -375,11 +374,11 @@ public class BigInt {
         {
             if (num1.positiveNumber)
             {
-                return num1.value.Compare(num2.ToString());
+                return num1.value.Compare(Math.Abs(num2).ToString());
             }
             else
             {
-                return num2.ToString().Compare(num1.value);
+                return Math.Abs(num2).ToString().Compare(num1.value);
             }
         }
         else
@@ -393,11 +392,11 @@ public class BigInt {
         {
             if (num1.positiveNumber)
             {
-                return num2.ToString().Compare(num1.value);
+                return Math.Abs(num2).ToString().Compare(num1.value);
             }
             else
             {
-                return num1.value.Compare(num2.ToString());
+                return num1.value.Compare(Math.Abs(num2).ToString());
             }
         }
         else
@@ -436,7 +435,7 @@ public class BigInt {
     /// <returns></returns>
     public static bool operator ==(BigInt num1, int num2)
     {
-        return num1.value == num2.ToString() && num1.positiveNumber == (num2 >= 0);
+        return num1.value == Math.Abs(num2).ToString() && num1.positiveNumber == (num2 >= 0);
     }
     /// <summary>
     /// 不等于
@@ -466,7 +465,7 @@ public class BigInt {
     /// <returns></returns>
     public static bool operator !=(BigInt num1, int num2)
     {
-        return num1.value != num2.ToString() || num1.positiveNumber != (num2 >= 0);
+        return num1.value != Math.Abs(num2).ToString() || num1.positiveNumber != (num2 >= 0);
     }
 }
 public static class BigIntExpand
@@ -631,8 +630,7 @@ public static class BigIntExpand
                 return int.Parse(strNum1[i].ToString()) > int.Parse(strNum2[i].ToString());
             }
         }
-        // Equal strings return true here, the same as Compare.
-        return true;
+        return false;
     }
     #endregion
 
@@ -681,7 +679,7 @@ public static class BigIntExpand
             num /= 10;
             zero++;
         }
-        if (strNum1 == "0") return "0";
+        if (strNum1 == "0" || strNum1.Length <= zero) return "0";
         else return removeFrontZero(strNum1.Substring(0, strNum1.Length - zero));
     }
 

@@ -24,8 +24,8 @@ public class Cell_task : MonoBehaviour
     private int reward;
     private DailyData data;
     /// <summary>
-    /// Subscribed per cell, so every live cell reacts to one task0Claim broadcast and claims its
-    /// own task; OnDestroy must unsubscribe or destroyed cells would still be invoked.
+    /// Subscribed per cell; a task0Claim broadcast is taken only by the cell of task 0, and only
+    /// while it is claimable. OnDestroy must unsubscribe or destroyed cells would still be invoked.
     /// </summary>
     private void Awake()
     {
@@ -102,10 +102,12 @@ public class Cell_task : MonoBehaviour
         }
     }
     /// <summary>
-    /// Unlike onClaimClick, this skips the claimState check and the level-20 board change.
+    /// Unlike onClaimClick, this skips the level-20 board change.
     /// </summary>
     private void task0Cliam()
     {
+        if (data.index != 0 || claimState != 2)
+            return;
             UIMgr.getInstance().showGemAnim(reward, delegate {
 
             }, img_gem.transform);

@@ -878,7 +878,7 @@ public class FactoryCtrl : MonoBehaviour
         // The unlock is saved before data_cur is rebuilt, so the new info reads the opened level.
         UserDataMgr.getInstance().onFactoryOpen(data_cur.index, payCoin ? data_cur.unlockCost : new BigInt());
         open = true;
-        data_cur = new Data_factoryInfo(index);
+        refreshData();
         refreshOpenState();
         initChicken();
         coinChange();

@@ -47,6 +47,7 @@ public class GuideMgr : MonoBehaviour
             node_tip.transform.localPosition = pos + new Vector3(0, size.y);
             node_tip.gameObject.SetActive(true);
             node_tip.GetComponent<Image>().overrideSprite = list_sp[type];
+            node_tip.DOKill();
             node_tip.DOBlendableLocalMoveBy(new Vector3(0, -10), 0.5f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);
         }
     }

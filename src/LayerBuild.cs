@@ -199,6 +199,11 @@ public class LayerBuild : PanelBase
         // Cell count is 4 while fewer than two buildings are unlocked, otherwise index + 2, e.g.
         // index 5 gives 7 cells.
         maxCount = (curBuildIndex < 2) ? 4 : (curBuildIndex+2);
+        if (cellCount >= maxCount)
+        {
+            RefreshCellPos();
+            return;
+        }
         GameObject go_build = Instantiate(go);
         go_build.transform.SetParent(content);
         go_build.transform.localScale = Vector3.one;
@@ -283,13 +288,15 @@ public class LayerBuild : PanelBase
         {
             UserDataMgr.getInstance().VisitorIndex = curBuildIndex - 1;
         }
-        // The timestamp is saved every second while the panel is open, so on a later visit the
-        // away time counts only from when it was last saved.
+        // The timestamp is saved every second while the panel is open, moved on by whole hours
+        // only, and not while glory waits to be claimed.
         InvokeRepeating("SetLastTimeClaim", 1, 1);
     }
     void SetLastTimeClaim()
     {
-        time_lastClaimGlory = Tools.GetCurTime();
+        if (UserDataMgr.getInstance().curVisiterGlory > 0)
+            return;
+        time_lastClaimGlory = Tools.GetCurTime() - (Tools.GetCurTime() - time_lastClaimGlory) % 3600;
         PlayerPrefs.SetInt("time_lastClaimGlory", time_lastClaimGlory);
     }
     int GetGloryCapacity()
@@ -456,6 +463,7 @@ public class LayerBuild : PanelBase
 
     private void OnDestroy()
     {
+        seq_gift.Kill();
         RemoveEvent();
     }
 }

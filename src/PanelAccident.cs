@@ -15,6 +15,7 @@ public class PanelAccident : PanelBase
     BigInt rewardCount;
     BigInt rewardCount_bar;
     Accident data;
+    Sequence seq_light;
 
     /// <summary>
     /// Subscribing in Awake means an ad_accident broadcast is handled by every open accident panel.
@@ -50,8 +51,10 @@ public class PanelAccident : PanelBase
         text_reward.text =  data.positive ? "村委会的特殊奖励：" : "村委会的关怀津贴：";
         text_rewardCount.text= rewardCount.getStr2();
         // The light sweeps 800 units right with a pause before and after, and loops forever;
-        // SetLoops(-1) never ends on its own.
+        // SetLoops(-1) never ends on its own, so the last one is killed here and at destroy.
+        seq_light?.Kill();
         Sequence s= DOTween.Sequence();
+        seq_light = s;
         s.AppendInterval(0.5f);
         s.Append(img_light.transform.DOBlendableLocalMoveBy(new Vector3(800,0), 1.15f));
         s.AppendInterval(1.5f);
@@ -90,6 +93,7 @@ public class PanelAccident : PanelBase
     }
     private void OnDestroy()
     {
+        seq_light?.Kill();
         RemoveEvent();
     }
 

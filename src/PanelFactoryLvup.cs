@@ -188,14 +188,15 @@ public class PanelFactoryLvup : PanelBase
     }
 
     /// <summary>
-    /// Listeners get level + 1 before onFactoryLvup runs, so they see the level being reached.
-    /// data_cur is the panel's copy and is not refreshed until init.
+    /// Listeners get level + 1 before onFactoryLvup runs, so they see the level being reached. The
+    /// level is read from the building, refreshed after each level-up; the panel's data_cur is not
+    /// refreshed until init.
     /// </summary>
     void lvup()
     {
         coinChange();
         isLevelMax = false;
-        EventCenter.Broadcast<int, int>(EventType.chickenSpeedUp, data_cur.index, data_cur.level + 1);
+        EventCenter.Broadcast<int, int>(EventType.chickenSpeedUp, data_cur.index, factoryCtrl.data_cur.level + 1);
         UserDataMgr.getInstance().onFactoryLvup(data_cur.index);
 
         factoryCtrl.refreshData();

@@ -70,6 +70,9 @@ public class PanelNormalBuff : PanelBase
 
     private void OnDestroy()
     {
+        seq_chicken.Kill();
+        seq_egg.Kill();
+        seq_double.Kill();
         EventCenter.RemoveListener(EventType.ad_buff, CallBack);
     }
 

@@ -125,7 +125,8 @@ public class PanelSetting : PanelBase
                 }
                 break;
             case 12:
-                if (Tools.IsNumber(inputField1.text)&&(!string.IsNullOrEmpty(inputField2.text)))
+                if (Tools.IsNumber(inputField1.text)&&(!string.IsNullOrEmpty(inputField2.text))
+                    && int.Parse(inputField1.text) >= 1 && int.Parse(inputField1.text) <= ConfigDataMgr.getInstance().data_PlayerLvupCosts.Length)
                 {
                     BigInt need = BigIntExpand.getBigInt(ExpandClass.getStrNumber(StringNumber.GetNumber(inputField2.text)), true);
                     Debug.Log(need.getStr2());
@@ -145,7 +146,7 @@ public class PanelSetting : PanelBase
                 {
                     int index = int.Parse(inputField1.text);
                   
-                    UserDataMgr.getInstance().doublePrefit_normal = 5;
+                    UserDataMgr.getInstance().doublePrefit_normal = index;
                     PlayerPrefs.SetInt("doublePrefit_normal", UserDataMgr.getInstance().doublePrefit_normal);
                     UIMgr.getInstance().showTip("修改成功");
                 }
@@ -156,7 +157,7 @@ public class PanelSetting : PanelBase
                 close();
                 break;
             case 2:
-                if (inputField1.text!=null)
+                if (Tools.IsNumber(inputField1.text))
                 {
                     // The text "0" explicitly resets the value to zero and persists it; any other
                     // text goes through the regular change handler.
@@ -197,7 +198,7 @@ public class PanelSetting : PanelBase
                 }
                 break;
             case 4:
-                if (inputField1.text != null)
+                if (Tools.IsNumber(inputField1.text))
                 {
                     if (inputField1.text == "0")
                     {

@@ -70,7 +70,7 @@ public class PanelTip : MonoBehaviour
         if (showAnim)
             Invoke("Anim2", delayTime);
         else
-            Invoke("NoAnim", 0);
+            Invoke("NoAnim", delayTime);
     }
 
     //淡出动画

@@ -66,7 +66,7 @@ public class RankMgr : NormalSingleton<RankMgr>
         list_rankdata.Sort((l, r) =>
         {
             // Sorts by value, highest first; on a tie the player sorts above the company.
-            return l.GetValue() == r.GetValue() ? (l.index == 24 ? -1 : r.index == 24 ? 1 : 0) :
+            return l.GetValue() == r.GetValue() ? (l.index == r.index ? 0 : l.index == 24 ? -1 : r.index == 24 ? 1 : 0) :
             (l.GetValue() < r.GetValue() ? 1 : -1);
         });
     }

@@ -124,9 +124,6 @@ public class SceneBase : MonoBehaviour
         }
 
         isSwitchingLayer = true;
-        // curLayerName is set before the old layer is saved, so preLayerName gets the new name
-        // here, not the previous one.
-        curLayerName = layername;
 
         UIMgr.getInstance().setBlockState(true);
         if (curLayer != null)
@@ -136,6 +133,7 @@ public class SceneBase : MonoBehaviour
             curLayer.gameObject.SetActive(false);
             curLayer = null;
         }
+        curLayerName = layername;
 
         GameObject layer;
         // Each main screen is instantiated once and kept in dic_layer. Later switches only
@@ -152,10 +150,12 @@ public class SceneBase : MonoBehaviour
             layer.SetActive(true);
         }
 
-        // A failed load leaves the name in list_layerName and a null in dic_layer. Switching to
-        // that name again would then fail on SetActive.
+        // A failed load is forgotten, so switching to that name again tries the load again.
         if (layer == null)
         {
+            list_layerName.Remove(layername);
+            dic_layer.Remove(layername);
+            isSwitchingLayer = false;
             UIMgr.getInstance().setBlockState(false);
             return;
         }
@@ -166,6 +166,10 @@ public class SceneBase : MonoBehaviour
         curLayer = layer.GetComponent<LayerBase>();
 
         isSwitchingLayer = false;
+        if (fn != null)
+        {
+            fn();
+        }
     }
 
     /// <summary>
@@ -196,9 +200,10 @@ public class SceneBase : MonoBehaviour
         isAddingPanel = true;
         curPanelName = panelname;
         GameObject panel = UIMgr.getInstance().instantiateGameObjectByName(panelname, UIMgr.getInstance().panelParent);
-        // On a failed load isAddingPanel stays true and the dialog is not recorded.
+        // A failed load is not recorded, and the same dialog may be asked for again.
         if (panel == null)
         {
+            isAddingPanel = false;
             UIMgr.getInstance().setBlockState(false);
             return;
         }

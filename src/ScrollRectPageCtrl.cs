@@ -36,21 +36,21 @@ public class ScrollRectPageCtrl : MonoBehaviour, IBeginDragHandler,IEndDragHandl
     {
         if (isOn)
         {
-            targetHzPos = pageArray[0];
+            refreshTargetPos(1);
         }
     }
     public void moveToPage2(bool isOn)
     {
         if (isOn)
         {
-            targetHzPos = pageArray[1];
+            refreshTargetPos(2);
         }
     }
     public void moveToPage3(bool isOn)
     {
         if (isOn)
         {
-            targetHzPos = pageArray[2];
+            refreshTargetPos(3);
         }
     }
     public void moveToPage4(bool isOn)
@@ -59,7 +59,7 @@ public class ScrollRectPageCtrl : MonoBehaviour, IBeginDragHandler,IEndDragHandl
 
         if (isOn)
         {
-            targetHzPos = pageArray[3];
+            refreshTargetPos(4);
         }
     }
     public void moveToPage5(bool isOn)
@@ -68,7 +68,7 @@ public class ScrollRectPageCtrl : MonoBehaviour, IBeginDragHandler,IEndDragHandl
 
         if (isOn)
         {
-            targetHzPos = pageArray[4];
+            refreshTargetPos(5);
         }
     }
 

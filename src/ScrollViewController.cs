@@ -78,7 +78,7 @@ public class ScrollViewController : MonoBehaviour {
 			GameObject _go = UnityEngine.Object.Instantiate(go);
 			_go.transform.localPosition = Vector3.zero;
 			_go.transform.localScale = Vector3.one;
-			_go.transform.SetParent(content);
+			_go.transform.SetParent(content, false);
 			ScrollViewCell cell = new ScrollViewCell(_go, i + startIndex, action_refresh);
 			cell.RefreshCell(i + startIndex, GetPosByIndex(i + startIndex));
 			list_cell.Add(cell);

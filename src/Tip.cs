@@ -52,9 +52,8 @@ public class Tip : MonoBehaviour
         Sequence mySequecnce = DOTween.Sequence();
         mySequecnce.Append(GetComponent<CanvasGroup>().DOFade(1f, 0.2f));
 
-        // The move is relative, and its y is the current y + 30, so a start at y=200 drifts up by
-        // 230.
-        mySequecnce.Insert(0f, transform.DOBlendableLocalMoveBy(new Vector3(0, transform.localPosition.y + 30), 4, false));
+        // The move is relative: the tip drifts up by 30 from wherever it starts.
+        mySequecnce.Insert(0f, transform.DOBlendableLocalMoveBy(new Vector3(0, 30), 4, false));
         mySequecnce.Insert(0.8f, GetComponent<CanvasGroup>().DOFade(0, 0.2f));
         mySequecnce.AppendCallback(() =>
         {

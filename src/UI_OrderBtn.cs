@@ -188,7 +188,7 @@ public class UI_OrderBtn : MonoBehaviour
 
         // Waits 3 s, fades in img_red, pulses it twice (4 yoyo loops), fades it out, then drives
         // the courier from x=120 to 0 over 1.2 s.
-        Sequence sequence = DOTween.Sequence();
+        sequence = DOTween.Sequence();
         sequence.AppendInterval(3);
         sequence.Append(img_red.DOFade(1, 0.2f));
         sequence.Append(img_red.transform.DOScale(Vector3.one * 1.2f, 0.2f).SetLoops(4, LoopType.Yoyo));
@@ -209,6 +209,7 @@ public class UI_OrderBtn : MonoBehaviour
     private void ShowMotorEnd()
     {
         // Stops any running move so the drive-in restarts from x=120.
+        sequence?.Kill();
         node_motor.DOKill();
         node_motor.transform.localPosition = new Vector3(120, 0);
         node_motor.GetComponent<CanvasGroup>().DOFade(1, 0.2f);
@@ -222,6 +223,7 @@ public class UI_OrderBtn : MonoBehaviour
 
     private void HideMotor()
     {
+        sequence?.Kill();
         node_motor.DOKill();
         node_motor.GetComponent<CanvasGroup>().DOFade(0, 0.2f).OnComplete(() =>
         {

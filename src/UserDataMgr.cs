@@ -710,6 +710,7 @@ public class UserDataMgr
     public void AddVisitorGlory(int glory)
     {
         visitorGlory += glory;
+        curVisiterGlory = 0;
         DataMgr.Set<int>("visitorGlory", visitorGlory);
         EventCenter.Broadcast(EventType.OnGloryChange);
     }

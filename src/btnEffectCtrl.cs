@@ -29,6 +29,11 @@ public class btnEffectCtrl : MonoBehaviour
         sequence.Pause();
     }
 
+    private void OnDestroy()
+    {
+        sequence.Kill();
+    }
+
     private void getRandom()
     {
         if (starList == null || starList.Length == 0)
