@@ -26,6 +26,7 @@ public class BuildTests
         Assert.Equal(4, Play.Find("LayerBuild/content").transform.childCount);
         Assert.Equal("建造小木屋", TestGame.Text("LayerBuild/text_desc"));
         TestGame.Click("LayerBuild", "OnBuildClick");
+        Assert.Equal(4, Play.Find("LayerBuild/content").transform.childCount);
         Assert.Equal(10, TestGame.User.board);
         Assert.Equal(1, PlayerPrefs.GetInt("curBuildIndex"));
         Assert.InRange(TestGame.User.timeStamp_curBuildEnd - Tools.GetCurTime(), 28, 30);
@@ -87,8 +88,15 @@ public class BuildTests
         TestGame.Click("cell0", "OnGiftClick");
         TestGame.Click("PanelGiftConfirm", "ClickAd");
         TestGame.Wait(1);
-        TestGame.Click("PanelConfirm", "claim");
-        TestGame.Wait(2);
+        Play.Click("PanelConfirm", "claim");
+        // The gem tip floats up 30 over 4 s (easing out) from where it shows: about 3 in its first 0.2 s.
+        for (int i = 0; i < 60 && Play.Find("gemPar/Tip(Clone)") == null; i++)
+        {
+            TestGame.Wait(0.02f);
+        }
+        float y = Play.Find("gemPar/Tip(Clone)").transform.localPosition.y;
+        TestGame.Wait(0.2f);
+        Assert.InRange(Play.Find("gemPar/Tip(Clone)").transform.localPosition.y - y, 2.5f, 3.5f);
         // Reward 0 of the rotation is 5 gems.
         Assert.Equal(5, TestGame.User.gem);
         Assert.Equal(1, TestGame.User.index_gift_reward);
@@ -118,9 +126,12 @@ public class BuildTests
     [Fact]
     public void VisitorGloryAccruesHourlyAndItsClaimRaisesTheRating()
     {
-        TestGame.Boot(TestGame.Passed("OpenBuildTimes", 1, "curBuildIndex", 2, "visitorGlory", 100, "time_lastClaimGlory", Tools.GetCurTime() - 3 * 3600));
+        TestGame.Boot(TestGame.Passed("OpenBuildTimes", 1, "curBuildIndex", 2, "visitorGlory", 100, "time_lastClaimGlory", Tools.GetCurTime() - 3 * 3600 - 1800));
         OpenResort();
-        // Rating 1 brings 1 glory an hour: three hours waiting.
+        // Rating 1 brings 1 glory an hour: three hours waiting, still there after leaving unclaimed.
+        Assert.Equal(3, TestGame.User.curVisiterGlory);
+        TestGame.Click("LayerBuild", "OnBackClick");
+        OpenResort();
         Assert.Equal(3, TestGame.User.curVisiterGlory);
         Assert.Equal(1, TestGame.User.VisitorIndex);
         Assert.Equal(230, TestGame.User.GetGlory());
@@ -134,6 +145,8 @@ public class BuildTests
         Assert.Equal(239, TestGame.User.GetGlory());
         Assert.Equal("239/500", TestGame.Text("LayerBuild/text_curGlory"));
         Assert.Equal(gem, TestGame.User.gem);
+        // The claim spends the whole hours; the half hour stays.
+        Assert.InRange(Tools.GetCurTime() - PlayerPrefs.GetInt("time_lastClaimGlory"), 1795, 1805);
     }
 
     [Fact]

@@ -60,4 +60,23 @@ public class InfrastructureTests
         Assert.Equal("1500", ExpandClass.getStrNumber(StringNumber.GetNumber("1.5k")));
         Assert.Equal("999", BigIntExpand.getStr2(new BigInt(999)));
     }
+
+    [Fact]
+    public void BigIntComparesSignedValuesAndMultipliesAndDividesToWholeDigits()
+    {
+        BigInt five = new BigInt(5), minusFive = new BigInt(-5);
+        Assert.False(five > new BigInt(5));
+        Assert.False(five < new BigInt(5));
+        Assert.False(five > 5);
+        Assert.True(minusFive == -5);
+        Assert.False(minusFive > -3);
+        Assert.True(minusFive < -3);
+        Assert.True(minusFive <= -5);
+        Assert.False(minusFive >= -3);
+        BigInt product = five * -3;
+        Assert.Equal(("15", false), (product.value, product.positiveNumber));
+        Assert.Equal("29", (new BigInt(100) * 0.29f).value);
+        Assert.Equal("0", (new BigInt(1) * 0.01f).value);
+        Assert.Equal("0", (five / "10").value);
+    }
 }
