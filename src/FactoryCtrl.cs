@@ -785,6 +785,7 @@ public class FactoryCtrl : MonoBehaviour
 
     private void OnDestroy()
     {
+        btn_sequence?.Kill();
         removeEvent();
     }
 

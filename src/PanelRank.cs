@@ -58,6 +58,7 @@ public class PanelRank : PanelBase
   
     private void OnDestroy()
     {
+        sequence.Kill();
         EventCenter.RemoveListener(EventType.RefreshRank, RefreshList);
     }
     // Start is called before the first frame update
