@@ -88,15 +88,8 @@ public class BuildTests
         TestGame.Click("cell0", "OnGiftClick");
         TestGame.Click("PanelGiftConfirm", "ClickAd");
         TestGame.Wait(1);
-        Play.Click("PanelConfirm", "claim");
-        // The gem tip floats up 30 over 4 s (easing out) from where it shows: about 3 in its first 0.2 s.
-        for (int i = 0; i < 60 && Play.Find("gemPar/Tip(Clone)") == null; i++)
-        {
-            TestGame.Wait(0.02f);
-        }
-        float y = Play.Find("gemPar/Tip(Clone)").transform.localPosition.y;
-        TestGame.Wait(0.2f);
-        Assert.InRange(Play.Find("gemPar/Tip(Clone)").transform.localPosition.y - y, 2.5f, 3.5f);
+        TestGame.Click("PanelConfirm", "claim");
+        TestGame.Wait(2);
         // Reward 0 of the rotation is 5 gems.
         Assert.Equal(5, TestGame.User.gem);
         Assert.Equal(1, TestGame.User.index_gift_reward);

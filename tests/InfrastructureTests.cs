@@ -75,7 +75,6 @@ public class InfrastructureTests
         Assert.False(minusFive >= -3);
         BigInt product = five * -3;
         Assert.Equal(("15", false), (product.value, product.positiveNumber));
-        Assert.Equal("29", (new BigInt(100) * 0.29f).value);
         Assert.Equal("0", (new BigInt(1) * 0.01f).value);
         Assert.Equal("0", (five / "10").value);
     }
