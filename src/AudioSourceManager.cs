@@ -165,16 +165,16 @@ public class AudioSourceManager : MonoBehaviour
         else
         {
             audioSource.Play();
-            StartCoroutine(RemoAudio(obj, audioSource));
+            StartCoroutine(RemoveAudioAfterPlay(obj, audioSource));
         }
     }
 
-    IEnumerator RemoAudio(GameObject obj, AudioSource audioClip)
+    IEnumerator RemoveAudioAfterPlay(GameObject obj, AudioSource source)
     {
-        if (!audioClip || !obj)
+        if (!source || !obj)
             yield break;
         // Waits 0.3 s beyond the clip length before destroying the object.
-        yield return new WaitForSeconds(audioClip.clip.length + 0.3f);
+        yield return new WaitForSeconds(source.clip.length + 0.3f);
         Destroy(obj);
     }
 
@@ -197,7 +197,7 @@ public class AudioSourceManager : MonoBehaviour
         }
         else
         {
-            StartCoroutine(RemoAudio(obj, audioSource));
+            StartCoroutine(RemoveAudioAfterPlay(obj, audioSource));
         }
 
         audioSource.Play();

@@ -43,7 +43,7 @@ public class CGCtrl : MonoBehaviour
     /// </summary>
     [Header("打字机结束后延迟timer秒后开始缩小动画")]
     public float timer = 1.5f;
-    private float currentTimne;
+    private float lastTypeTime;
     private int cutLength = 0;
     private bool canChangeState = true;
     private bool canClose;
@@ -59,7 +59,7 @@ public class CGCtrl : MonoBehaviour
         if (PlayerPrefs.GetInt("CG") == 0 && UserDataMgr.getInstance().coin == "0")
         {
             gameObject.SetActive(true);
-            UserDataMgr.getInstance().animTmeLine = 0;
+            UserDataMgr.getInstance().animTimeLine = 0;
         }
         else
         {
@@ -80,9 +80,9 @@ public class CGCtrl : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        if (Time.time - currentTimne > typeInterval)
+        if (Time.time - lastTypeTime > typeInterval)
         {
-            currentTimne = Time.time;
+            lastTypeTime = Time.time;
             if (cutLength < content.Length)
             {
                 cutLength += 1;
@@ -92,7 +92,7 @@ public class CGCtrl : MonoBehaviour
 
             else if (canChangeState)
             {
-                UserDataMgr.getInstance().animTmeLine = 1f;
+                UserDataMgr.getInstance().animTimeLine = 1f;
                 Invoke("changeState", timer);
                 Debug.Log("第一次开场动画");
                 canChangeState = false;

@@ -94,29 +94,29 @@ public class Car : MonoBehaviour
         int lv = UserDataMgr.getInstance().playerData.storeroomData.level;
         // A full load takes exactly one capacity from stock; otherwise the car takes all remaining
         // stock, which may be zero.
-        if (UserDataMgr.getInstance().stock >= data_car.getPorfit(lv))
+        if (UserDataMgr.getInstance().stock >= data_car.getProfit(lv))
         {
-            CurCapacity = data_car.getPorfit(lv);
+            CurCapacity = data_car.getProfit(lv);
             //图片类型3
             imgType = 3;
-            UserDataMgr.getInstance().onStockChange(data_car.getPorfit(lv), false);
+            UserDataMgr.getInstance().onStockChange(data_car.getProfit(lv), false);
         }
         else
         {
             CurCapacity = UserDataMgr.getInstance().stock;
             // Load image by fill ratio against capacity, e.g. capacity 100: 1..29 small, 30..59
             // medium, 60+ full, 0 shows no load.
-            if (CurCapacity < data_car.getPorfit(lv) * 3 / 10 && CurCapacity > 0)
+            if (CurCapacity < data_car.getProfit(lv) * 3 / 10 && CurCapacity > 0)
             {
                  //图片类型1
                 imgType = 1;
             }
-            else if (CurCapacity >= data_car.getPorfit(lv) * 3 / 10 && CurCapacity < data_car.getPorfit(lv) * 6 / 10)
+            else if (CurCapacity >= data_car.getProfit(lv) * 3 / 10 && CurCapacity < data_car.getProfit(lv) * 6 / 10)
             {
                  //图片类型2
                 imgType = 2;
             }
-            else if (CurCapacity >= data_car.getPorfit(lv) * 6 / 10)
+            else if (CurCapacity >= data_car.getProfit(lv) * 6 / 10)
             {
                  //图片类型3
                 imgType = 3;
@@ -145,9 +145,9 @@ public class Car : MonoBehaviour
         if (transform.localPosition.x >= 650 && !first650)
         {
             first650=true;
-            // Payout = load * doublePrefit * ratio/100 * build-up multiplier; an empty car pays
+            // Payout = load * doubleProfit * ratio/100 * build-up multiplier; an empty car pays
             // zero.
-            BigInt profit = CurCapacity * (UserDataMgr.getInstance().doublePrefit * UserDataMgr.getInstance().getRatio1() / 100f) * UserDataMgr.getInstance().GetCurBuildUp();
+            BigInt profit = CurCapacity * (UserDataMgr.getInstance().doubleProfit * UserDataMgr.getInstance().getRatio1() / 100f) * UserDataMgr.getInstance().GetCurBuildUp();
             UserDataMgr.getInstance().onCoinChange(profit, true);
             UserDataMgr.getInstance().onCurlvCoinChange(profit);
             EventCenter.Broadcast<BigInt>(EventType.ShowCoinTip, profit);
@@ -181,7 +181,7 @@ public class Car : MonoBehaviour
         
         // Speed follows the storeroom speed times the intro timeline, so the car stands still
         // while the intro types.
-        tweenerMove.timeScale = StoreroomCtrl.getInstance().speed * UserDataMgr.getInstance().animTmeLine;
+        tweenerMove.timeScale = StoreroomCtrl.getInstance().speed * UserDataMgr.getInstance().animTimeLine;
         box1.gameObject.SetActive(false);
         box2.gameObject.SetActive(false);
         box3.gameObject.SetActive(false);

@@ -50,7 +50,7 @@ public class Cell_rank : MonoBehaviour
         this.data = data;
 
         //公司收益(以秒为单位)，按排名递减
-        reward = data.GetRewardBySeccond() * Mathf.Pow(0.93f, 24 - data.index);
+        reward = data.GetRewardBySecond() * Mathf.Pow(0.93f, 24 - data.index);
 
         transform.localScale = Vector3.one;
 
@@ -197,10 +197,10 @@ public class Cell_rank : MonoBehaviour
 
     private void ShowEffect()
     {
-        Vector3 temppp = transform.TransformPoint(Vector3.zero);
+        Vector3 worldPos = transform.TransformPoint(Vector3.zero);
         // The cell position is measured in its grandparent's space, so the visible band below is
         // in that container's units.
-        Vector3 itemPos = transform.parent.parent.InverseTransformPoint(temppp);
+        Vector3 itemPos = transform.parent.parent.InverseTransformPoint(worldPos);
 
         //item不在底部-----显示
         if (itemPos.y > -680f && itemPos.y < 0)

@@ -12,7 +12,7 @@ public class Cell_signinWeekly : MonoBehaviour
 
     private int index;
     private int curIndex;
-    private bool iCanSignin = true;
+    private bool isCanSignin = true;
 
     void Awake()
     {
@@ -37,20 +37,20 @@ public class Cell_signinWeekly : MonoBehaviour
         // Each cell's GameObject name must be its day number, 0 to 6. int.Parse throws on any
         // other name.
         index = int.Parse(gameObject.name);
-        iCanSignin = UserDataMgr.getInstance().today_signinWeeklyState == 0;
+        isCanSignin = UserDataMgr.getInstance().today_signinWeeklyState == 0;
 
         // After today's claim the count has already gone up, so subtracting 1 keeps today's cell
         // current. For example, unclaimed with count 9 gives 2, and claimed with count 10 also
         // gives 2.
-        curIndex = (iCanSignin ? UserDataMgr.getInstance().sum_signinWeeklyCount % 7 : (UserDataMgr.getInstance().sum_signinWeeklyCount - 1) % 7);
+        curIndex = (isCanSignin ? UserDataMgr.getInstance().sum_signinWeeklyCount % 7 : (UserDataMgr.getInstance().sum_signinWeeklyCount - 1) % 7);
 
         // Days before the current one, and the current one once claimed, show both the mask and
         // the claimed mark.
-        node_mask.gameObject.SetActive(index < curIndex || (index == curIndex && !iCanSignin));
-        node_dui.gameObject.SetActive(index < curIndex || (index == curIndex && !iCanSignin));
+        node_mask.gameObject.SetActive(index < curIndex || (index == curIndex && !isCanSignin));
+        node_dui.gameObject.SetActive(index < curIndex || (index == curIndex && !isCanSignin));
         // The first round lasts until seven claims, including the day of the seventh. From then
         // on, cells "2" and "6" switch to alternative sprites.
-        if (UserDataMgr.getInstance().sum_signinWeeklyCount < 7 || (UserDataMgr.getInstance().sum_signinWeeklyCount == 7 && !iCanSignin))
+        if (UserDataMgr.getInstance().sum_signinWeeklyCount < 7 || (UserDataMgr.getInstance().sum_signinWeeklyCount == 7 && !isCanSignin))
         {
             Debug.Log("第一轮");
         }

@@ -29,11 +29,11 @@ public class Cell_task : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        EventCenter.AddListener(EventType.task0Claim, task0Cliam);
+        EventCenter.AddListener(EventType.task0Claim, onTask0Claim);
     }
     private void OnDestroy()
     {
-        EventCenter.RemoveListener(EventType.task0Claim, task0Cliam);
+        EventCenter.RemoveListener(EventType.task0Claim, onTask0Claim);
     }
     public void init(int index)
     {
@@ -104,7 +104,7 @@ public class Cell_task : MonoBehaviour
     /// <summary>
     /// Unlike onClaimClick, this skips the level-20 board change.
     /// </summary>
-    private void task0Cliam()
+    private void onTask0Claim()
     {
         if (data.index != 0 || claimState != 2)
             return;

@@ -14,7 +14,7 @@ public class Data_car
     /// <summary>
     /// 每车载蛋量。行已按仓库等级区分，所以载蛋量只取本行。
     /// </summary>
-    public BigInt getPorfit(int storeroomLevel)
+    public BigInt getProfit(int storeroomLevel)
     {
         return new BigInt(profit);
     }

@@ -16,7 +16,7 @@ public class FactoriesMgr : NormalSingleton<FactoriesMgr>
 
     /// <summary>
     /// Keyed by factory index: [0] is ads watched, [1] is the largest needCount passed in. It is
-    /// not assigned here and must be set before onUnlcokAdCountAdd runs.
+    /// not assigned here and must be set before onUnlockAdCountAdd runs.
     /// </summary>
     public Dictionary<int, int[]> WatchedAdCount
     {
@@ -94,7 +94,7 @@ public class FactoriesMgr : NormalSingleton<FactoriesMgr>
         return list_factoryDatas[index].star;
     }
 
-    public void onUnlcokAdCountAdd(int index,int needCount)
+    public void onUnlockAdCountAdd(int index,int needCount)
     {
         int[] array = new int[2];
         if (!WatchedAdCount.TryGetValue(index, out array))

@@ -58,7 +58,7 @@ public class FactoryCtrl : MonoBehaviour
 
     public Text text_2;
 
-    private Transform locakNode;
+    private Transform lockNode;
 
     private Transform openNode;
 
@@ -168,7 +168,7 @@ public class FactoryCtrl : MonoBehaviour
     {
         node = transform.Find("node");
         img_title = transform.Find("node/img_title").GetComponent<Image>();
-        locakNode = transform.Find("node/img_title/lockNode");
+        lockNode = transform.Find("node/img_title/lockNode");
         openNode = transform.Find("node/img_title/openNode");
         img_bg = transform.Find("node/img_bg").GetComponent<Image>();
         generator_egg = transform.Find("node/game/generator_egg");
@@ -180,7 +180,7 @@ public class FactoryCtrl : MonoBehaviour
         btn_lvup = openNode.Find("btn_lvup").GetComponent<Button>();
         img_up = btn_lvup.transform.Find("Image");
         img_skin = btn_lvup.transform.Find("img_skin");
-        text_tip = locakNode.Find("text_tip").GetComponent<Text>();
+        text_tip = lockNode.Find("text_tip").GetComponent<Text>();
         mask = transform.Find("node/mask");
         btn_unlockAd = mask.Find("btn_unlockAd").GetComponent<Button>();
         btn_unlockCoin = mask.Find("btn_unlockCoin").GetComponent<Button>();
@@ -386,7 +386,7 @@ public class FactoryCtrl : MonoBehaviour
         text_capacity.text = $"{BigIntExpand.getStr2(capacity)}/s";
         text_namepro.text = open ? data_cur.name : "???";
         openNode.gameObject.SetActive(open);
-        locakNode.gameObject.SetActive(!open);
+        lockNode.gameObject.SetActive(!open);
         unlockLv.text = string.Format(ConfigDataMgr.getInstance().text_dic["FactoryCtrl"]["text_lv"], data_cur.unlockLv);
 
         // The generator pulse was created paused in Awake and only starts once the plot is open.
@@ -435,7 +435,7 @@ public class FactoryCtrl : MonoBehaviour
         }
     }
 
-    private void spawenEgg()
+    private void spawnEgg()
     {
         EventCenter.Broadcast(EventType.ProduceAnEgg, data_cur, transform.localPosition.y);
     }
@@ -768,7 +768,7 @@ public class FactoryCtrl : MonoBehaviour
         }
     }
 
-    private void forword()
+    private void forward()
     {
         if (!node.gameObject.activeSelf)
         {
@@ -831,7 +831,7 @@ public class FactoryCtrl : MonoBehaviour
         {
             // The ad count is recorded first, then refetched, so the unlock check sees the new
             // total.
-            UserDataMgr.getInstance().onUnlcokAdCountAdd(index, needCount);
+            UserDataMgr.getInstance().onUnlockAdCountAdd(index, needCount);
             adCountList = UserDataMgr.getInstance().getUnlockAdCount(index, needCount);
             onUnlockAdCallBack();
         }

@@ -29,7 +29,7 @@ public class IOSToUnity : MonoBehaviour {
                 NormalSingleton<DailyMgr>.Instance.ChangeTaskCount(6);
                 // Offline reward is offered at triple value; the coins are only added when the
                 // player confirms.
-                LayerHome.getInstance().openConfrim(0, UserDataMgr.getInstance().outLineReward * 3, () => {
+                LayerHome.getInstance().openConfirm(0, UserDataMgr.getInstance().outLineReward * 3, () => {
                     UserDataMgr.getInstance().onCurlvCoinChange(UserDataMgr.getInstance().outLineReward * 3);
                 });
                 break;

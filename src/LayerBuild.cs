@@ -48,7 +48,7 @@ public class LayerBuild : PanelBase
         node_ui.GetComponent<CanvasGroup>().alpha = 0;
         // -1 means no visitor glory waiting; CheckVisitorGlory sets it when glory has accrued.
         UserDataMgr.getInstance().VisitorIndex = -1;
-        UserDataMgr.getInstance().curVisiterGlory = 0;
+        UserDataMgr.getInstance().curVisitorGlory = 0;
         RegisterEvent();
         InitGiftAnim();
     }
@@ -283,8 +283,8 @@ public class LayerBuild : PanelBase
         // first run stores no time, so growTime is 0.
         int growTime = Tools.GetCurTime() - time_lastClaimGlory;
         // The hourly rate comes from GetGloryCapacity, which is 0 at level 0 and above level 5.
-        UserDataMgr.getInstance().curVisiterGlory = (growTime / 3600) * GetGloryCapacity();
-        if (UserDataMgr.getInstance().curVisiterGlory>0)
+        UserDataMgr.getInstance().curVisitorGlory = (growTime / 3600) * GetGloryCapacity();
+        if (UserDataMgr.getInstance().curVisitorGlory>0)
         {
             UserDataMgr.getInstance().VisitorIndex = curBuildIndex - 1;
         }
@@ -294,7 +294,7 @@ public class LayerBuild : PanelBase
     }
     void SetLastTimeClaim()
     {
-        if (UserDataMgr.getInstance().curVisiterGlory > 0)
+        if (UserDataMgr.getInstance().curVisitorGlory > 0)
             return;
         time_lastClaimGlory = Tools.GetCurTime() - (Tools.GetCurTime() - time_lastClaimGlory) % 3600;
         PlayerPrefs.SetInt("time_lastClaimGlory", time_lastClaimGlory);

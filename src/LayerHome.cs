@@ -198,7 +198,7 @@ public class LayerHome : LayerBase
     /// <summary>
     /// 类型 0 金币，其余按整数（钻石、好评星）领取
     /// </summary>
-    public void openConfrim(int type, BigInt count, Action callback = null)
+    public void openConfirm(int type, BigInt count, Action callback = null)
     {
         UIMgr.getInstance().AddPanelByName("PanelConfirm", 2, () =>
         {
@@ -214,7 +214,7 @@ public class LayerHome : LayerBase
         });
     }
 
-    public void openConfrim(int type, int count, Action callback = null)
+    public void openConfirm(int type, int count, Action callback = null)
     {
         UIMgr.getInstance().AddPanelByName("PanelConfirm", 2, () =>
         {
@@ -222,7 +222,7 @@ public class LayerHome : LayerBase
         });
     }
 
-    public void openConfrim(int boardCount, Action callback = null)
+    public void openConfirm(int boardCount, Action callback = null)
     {
         UIMgr.getInstance().AddPanelByName("PanelConfirm", 2, () =>
         {

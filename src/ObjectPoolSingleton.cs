@@ -25,7 +25,7 @@ public class ObjectPoolSingleton : NormalSingleton<ObjectPoolSingleton>
         }
         if (go == null)
         {
-            string path = UIMgr.getInstance().getClssPrefabPathByName(prefabName) ?? "ui/prefab/common/" + prefabName;
+            string path = UIMgr.getInstance().getClassPrefabPathByName(prefabName) ?? "ui/prefab/common/" + prefabName;
             go = Object.Instantiate(Resources.Load(path)) as GameObject;
             go.name = prefabName;
         }

@@ -69,7 +69,7 @@ public class PanelAccident : PanelBase
     {
        // The ad reward is granted before closing, because OnCloseClick clears
        // count_unexpectedEvent.
-       LayerHome.getInstance().openConfrim(0, rewardCount, null);
+       LayerHome.getInstance().openConfirm(0, rewardCount, null);
        OnCloseClick();
     }
     public void OnCloseClick()

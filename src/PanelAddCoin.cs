@@ -42,7 +42,7 @@ public class PanelAddCoin : PanelBase
     {
         close();
         // The daily count is reduced only in the confirm callback, after the reward is shown.
-        LayerHome.getInstance().openConfrim(0,reward, delegate { DataMgr.Set<int>(DataKey.DAILY_COUNT_ADD_COIN, --NormalSingleton<DailyMgr>.Instance.count_addCoin); });
+        LayerHome.getInstance().openConfirm(0,reward, delegate { DataMgr.Set<int>(DataKey.DAILY_COUNT_ADD_COIN, --NormalSingleton<DailyMgr>.Instance.count_addCoin); });
     }
 
 

@@ -152,7 +152,7 @@ public class PanelAddGem : PanelBase
         int reward = GetReward();
         a++;
         DataMgr.Set<int>("sum_kuaidi", a);
-        LayerHome.getInstance().openConfrim(1,reward, delegate { NormalSingleton<DailyMgr>.Instance.ChangeExpressCount(); });
+        LayerHome.getInstance().openConfirm(1,reward, delegate { NormalSingleton<DailyMgr>.Instance.ChangeExpressCount(); });
 
     }
 }

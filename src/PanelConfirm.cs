@@ -89,7 +89,7 @@ public class PanelConfirm : PanelBase {
     /// <summary>
     /// type is already 2 here, so the star image is always hidden.
     /// </summary>
-    public void InitCoinAnGem(BigInt reward, int gemCount) {
+    public void InitCoinAndGem(BigInt reward, int gemCount) {
         type = 2;
         coinCount = reward;
         this.gemCount = gemCount;

@@ -146,10 +146,10 @@ public class PanelFactoryStarup : PanelBase
         text_cost.text = GetCost().ToString();
         RefreshFirstBtnShow();
         // When the third reward line is hidden, the other two move down 35 units.
-        bool isShowRward = UserDataMgr.getInstance().lv_p >= 20;
-        text_reward3.gameObject.SetActive(isShowRward);
-        text_reward1.transform.localPosition = isShowRward ? text_reward1.transform.localPosition : text_reward1.transform.localPosition - new Vector3(0, 35);
-        text_reward2.transform.localPosition = isShowRward ? text_reward2.transform.localPosition : text_reward2.transform.localPosition - new Vector3(0, 35);
+        bool isShowReward = UserDataMgr.getInstance().lv_p >= 20;
+        text_reward3.gameObject.SetActive(isShowReward);
+        text_reward1.transform.localPosition = isShowReward ? text_reward1.transform.localPosition : text_reward1.transform.localPosition - new Vector3(0, 35);
+        text_reward2.transform.localPosition = isShowReward ? text_reward2.transform.localPosition : text_reward2.transform.localPosition - new Vector3(0, 35);
     }
     /// <summary>
     /// 刷新第一个按钮（广告按钮）的状态

@@ -94,7 +94,7 @@ public class PanelGetBoard : PanelBase
     {
         // reward must have been set by Refresh before this runs; the grant comes before the count
         // is decremented.
-        LayerHome.getInstance().openConfrim(reward);
+        LayerHome.getInstance().openConfirm(reward);
         NormalSingleton<DailyMgr>.Instance.ChangeGetBoardCount();
         Refresh();
 

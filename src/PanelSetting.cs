@@ -146,8 +146,8 @@ public class PanelSetting : PanelBase
                 {
                     int index = int.Parse(inputField1.text);
                   
-                    UserDataMgr.getInstance().doublePrefit_normal = index;
-                    PlayerPrefs.SetInt("doublePrefit_normal", UserDataMgr.getInstance().doublePrefit_normal);
+                    UserDataMgr.getInstance().doubleProfit_normal = index;
+                    PlayerPrefs.SetInt("doublePrefit_normal", UserDataMgr.getInstance().doubleProfit_normal);
                     UIMgr.getInstance().showTip("修改成功");
                 }
                 else
@@ -237,7 +237,7 @@ public class PanelSetting : PanelBase
 
         text_audio.text = ConfigDataMgr.getInstance().text_dic["PanelSetting"]["text_audio"];
         text_shock.text = ConfigDataMgr.getInstance().text_dic["PanelSetting"]["text_shock"];
-        refreshAduioState();
+        refreshAudioState();
         refreshShockState();
     }
 
@@ -247,8 +247,8 @@ public class PanelSetting : PanelBase
     public void onAudioClick()
     {
         UserDataMgr.getInstance().changeAudioState();
-        refreshAduioState();
-        // An audio value of 0 means sound is on, matching refreshAduioState.
+        refreshAudioState();
+        // An audio value of 0 means sound is on, matching refreshAudioState.
         if (UserDataMgr.getInstance().audio == 0)
         {
             AudioSourceManager.getInstance().StopAudio(false);
@@ -266,7 +266,7 @@ public class PanelSetting : PanelBase
     }
 
 
-    private void refreshAduioState()
+    private void refreshAudioState()
     {
         bool isOpen = UserDataMgr.getInstance().audio == 0;
         img_open1.gameObject.SetActive(isOpen);

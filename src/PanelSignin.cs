@@ -184,11 +184,11 @@ public class PanelSignin : PanelBase
         // Storeroom level is one-based; level 1 reads car entry 0.
         Data_car data_Car = ConfigDataMgr.getInstance().data_Cars[UserDataMgr.getInstance().playerData.storeroomData.level - 1];
         // Reward is 240 times the storeroom profit at the current level.
-        BigInt reward = data_Car.getPorfit(UserDataMgr.getInstance().playerData.storeroomData.level) * 240f;
+        BigInt reward = data_Car.getProfit(UserDataMgr.getInstance().playerData.storeroomData.level) * 240f;
         SetSigninCount();
         Debug.Log(reward.getStr2());
         UIMgr.getInstance().AddPanelByName("PanelConfirm", 2,
-            () => { UIMgr.getInstance().panelParent.GetComponentInChildren<PanelConfirm>().InitCoinAnGem(reward,10); });
+            () => { UIMgr.getInstance().panelParent.GetComponentInChildren<PanelConfirm>().InitCoinAndGem(reward,10); });
     }
 
     void SetSigninCount()

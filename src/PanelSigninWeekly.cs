@@ -10,7 +10,7 @@ using DG.Tweening;
 public class PanelSigninWeekly : PanelBase
 {
 
-    bool iCanSignin = true;
+    bool isCanSignin = true;
     int[] rewardList = new int[] { 5, 10, 15, 20, 30, 35, 40 };
     public Transform node_btn_claim;
     public Transform node_btn_ad;
@@ -33,11 +33,11 @@ public class PanelSigninWeekly : PanelBase
 
 
 
-        iCanSignin = UserDataMgr.getInstance().today_signinWeeklyState == 0;
+        isCanSignin = UserDataMgr.getInstance().today_signinWeeklyState == 0;
         // Before today's claim, the day shown is count%7, the next day. After the claim it is
         // (count-1)%7, the day just claimed, so the signed-in state needs count >= 1. For example,
         // count 9 and unclaimed gives index 2 and a reward of 15.
-        curIndex = iCanSignin ? UserDataMgr.getInstance().sum_signinWeeklyCount % 7 : (UserDataMgr.getInstance().sum_signinWeeklyCount -1)% 7;
+        curIndex = isCanSignin ? UserDataMgr.getInstance().sum_signinWeeklyCount % 7 : (UserDataMgr.getInstance().sum_signinWeeklyCount -1)% 7;
         reward = rewardList[curIndex];
 
         // Only the first week grants an extra item, on days 3 and 7 (indexes 2 and 6).
@@ -61,10 +61,10 @@ public class PanelSigninWeekly : PanelBase
     }
     void RefreshBtn()
     {
-        node_btn_claim.gameObject.SetActive(iCanSignin);
-        node_btn_ad.gameObject.SetActive(iCanSignin);
-        node_btn_close.gameObject.SetActive(!iCanSignin);
-        node_tip.gameObject.SetActive(!iCanSignin);
+        node_btn_claim.gameObject.SetActive(isCanSignin);
+        node_btn_ad.gameObject.SetActive(isCanSignin);
+        node_btn_close.gameObject.SetActive(!isCanSignin);
+        node_tip.gameObject.SetActive(!isCanSignin);
 
     }
     private void OnDestroy()
@@ -74,11 +74,11 @@ public class PanelSigninWeekly : PanelBase
     }
     public void OnClaimClick()
     {
-        if (iCanSignin)
+        if (isCanSignin)
         {
             UserDataMgr.getInstance().setSigninWeeklyCount();
             GetReward(reward);
-            iCanSignin = false;
+            isCanSignin = false;
             RefreshBtn();
             EventCenter.Broadcast(EventType.OnCellSigninWeeklyRefresh);
         }
@@ -107,12 +107,12 @@ public class PanelSigninWeekly : PanelBase
                
                ((PanelSigninConfirm)UIMgr.getInstance().panelParent.Find("PanelSigninConfirm").GetComponent(typeof(PanelSigninConfirm))).init(bookdata, delegate ()
                 {
-                    LayerHome.getInstance().openConfrim(1, rewardCount, (System.Action)(() => { }));
+                    LayerHome.getInstance().openConfirm(1, rewardCount, (System.Action)(() => { }));
                 });
             });
         } else
         {
-            LayerHome.getInstance().openConfrim(1, rewardCount, (System.Action)(() => { }));
+            LayerHome.getInstance().openConfirm(1, rewardCount, (System.Action)(() => { }));
         }
     }
 
@@ -129,7 +129,7 @@ public class PanelSigninWeekly : PanelBase
     {
         UserDataMgr.getInstance().setSigninWeeklyCount();
         GetReward(reward * 2);
-        iCanSignin = false;
+        isCanSignin = false;
         RefreshBtn();
         EventCenter.Broadcast(EventType.OnCellSigninWeeklyRefresh);
     }

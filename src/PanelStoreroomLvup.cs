@@ -106,15 +106,15 @@ public class PanelStoreroomLvup : PanelBase
     void refreshShow()
     {
         text_title.text = string.Format("{0}", UserDataMgr.getInstance().playerData.storeroomData.level);
-        text_num1.text = BigIntExpand.getStr2(data_cur.getPorfit(UserDataMgr.getInstance().playerData.storeroomData.level) * UserDataMgr.getInstance().getRatio1() / 100 * UserDataMgr.getInstance().GetCurBuildUp());
+        text_num1.text = BigIntExpand.getStr2(data_cur.getProfit(UserDataMgr.getInstance().playerData.storeroomData.level) * UserDataMgr.getInstance().getRatio1() / 100 * UserDataMgr.getInstance().GetCurBuildUp());
         text_num01.text = "";
         // Level 1 shows 100 and each level adds 1, matching the "+1" beside it.
         text_num2.text = (100 + UserDataMgr.getInstance().playerData.storeroomData.level - 1).ToString();
         text_num02.text = "+1";
-        text_num3.text = BigIntExpand.getStr2(data_cur.getPorfit(UserDataMgr.getInstance().playerData.storeroomData.level));
+        text_num3.text = BigIntExpand.getStr2(data_cur.getProfit(UserDataMgr.getInstance().playerData.storeroomData.level));
         // The gain is the next entry's profit minus the current entry's, both taken at the current
         // level.
-        text_num03.text ="+"+ BigIntExpand.getStr2(data_next.getPorfit(UserDataMgr.getInstance().playerData.storeroomData.level) - data_cur.getPorfit(UserDataMgr.getInstance().playerData.storeroomData.level));
+        text_num03.text ="+"+ BigIntExpand.getStr2(data_next.getProfit(UserDataMgr.getInstance().playerData.storeroomData.level) - data_cur.getProfit(UserDataMgr.getInstance().playerData.storeroomData.level));
         text_cost.text = BigIntExpand.getStr2(data_cur.getCost());
     }
 

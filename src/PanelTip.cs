@@ -78,11 +78,11 @@ public class PanelTip : MonoBehaviour
     {
         // Fades in over 0.3 s, fades out from 2.0 to 2.3 s, and is destroyed at 2.3 s, when the
         // sequence ends.
-        Sequence mySequecnce = DOTween.Sequence();
+        Sequence mySequence = DOTween.Sequence();
 
-        mySequecnce.Append(GetComponent<CanvasGroup>().DOFade(1f, 0.3f));
-        mySequecnce.Insert(2, GetComponent<CanvasGroup>().DOFade(0, 0.3f));
-        mySequecnce.AppendCallback(() =>
+        mySequence.Append(GetComponent<CanvasGroup>().DOFade(1f, 0.3f));
+        mySequence.Insert(2, GetComponent<CanvasGroup>().DOFade(0, 0.3f));
+        mySequence.AppendCallback(() =>
         {
             Destroy(gameObject);
         });
@@ -92,13 +92,13 @@ public class PanelTip : MonoBehaviour
     {
         // Fades in over 0.2 s while rising 30 units over 0.3 s, fades out from 1.4 to 1.6 s, and
         // is destroyed at 1.6 s.
-        Sequence mySequecnce = DOTween.Sequence();
+        Sequence mySequence = DOTween.Sequence();
 
-        mySequecnce.Append(GetComponent<CanvasGroup>().DOFade(1f, 0.2f));
-        mySequecnce.Insert(0f, transform.DOLocalMoveY(transform.localPosition.y + 30, 0.3f));
+        mySequence.Append(GetComponent<CanvasGroup>().DOFade(1f, 0.2f));
+        mySequence.Insert(0f, transform.DOLocalMoveY(transform.localPosition.y + 30, 0.3f));
 
-        mySequecnce.Insert(1.4f, GetComponent<CanvasGroup>().DOFade(0, 0.2f));
-        mySequecnce.AppendCallback(() =>
+        mySequence.Insert(1.4f, GetComponent<CanvasGroup>().DOFade(0, 0.2f));
+        mySequence.AppendCallback(() =>
         {
             Destroy(gameObject);
         });

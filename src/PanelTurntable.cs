@@ -87,7 +87,7 @@ public class PanelTurntable : PanelBase
 	private void Start()
 	{
 		Data_car data_car2 = ConfigDataMgr.getInstance().data_Cars[UserDataMgr.getInstance().playerData.storeroomData.level - 1];
-		BigInt porfit = data_car2.getPorfit(UserDataMgr.getInstance().playerData.storeroomData.level);
+		BigInt porfit = data_car2.getProfit(UserDataMgr.getInstance().playerData.storeroomData.level);
 		// Base coin reward is 24 times the storeroom profit; coin prizes multiply this value.
 		rewardByMinute = porfit * 24f;
 		refreshCount();
@@ -191,19 +191,19 @@ public class PanelTurntable : PanelBase
 		// Type 0 pays coins scaled by rewardByMinute, type 1 pays a fixed count, and type 2 uses
 		// the count-only confirm overload.
 		case 0:
-			LayerHome.getInstance().openConfrim(0, rewardByMinute * luckyData.count, delegate
+			LayerHome.getInstance().openConfirm(0, rewardByMinute * luckyData.count, delegate
 			{
 				isCanClick = true;
 			});
 			break;
 		case 1:
-			LayerHome.getInstance().openConfrim(1, luckyData.count, delegate
+			LayerHome.getInstance().openConfirm(1, luckyData.count, delegate
 			{
 				isCanClick = true;
 			});
 			break;
 		case 2:
-			LayerHome.getInstance().openConfrim(luckyData.count, delegate
+			LayerHome.getInstance().openConfirm(luckyData.count, delegate
 			{
 				isCanClick = true;
 			});
@@ -292,7 +292,7 @@ public class PanelTurntable : PanelBase
 	{
 		if (NormalSingleton<DailyMgr>.Instance.count_lucky >= 3 && NormalSingleton<DailyMgr>.Instance.array_luckyBoxState[0] == 0)
 		{
-			LayerHome.getInstance().openConfrim(1, 2);
+			LayerHome.getInstance().openConfirm(1, 2);
 			NormalSingleton<DailyMgr>.Instance.ChangeBoxState(0);
 			RefreshBar();
 		}
@@ -302,7 +302,7 @@ public class PanelTurntable : PanelBase
 	{
 		if (NormalSingleton<DailyMgr>.Instance.count_lucky >= 6 && NormalSingleton<DailyMgr>.Instance.array_luckyBoxState[1] == 0)
 		{
-			LayerHome.getInstance().openConfrim(0, rewardByMinute * 10);
+			LayerHome.getInstance().openConfirm(0, rewardByMinute * 10);
 			NormalSingleton<DailyMgr>.Instance.ChangeBoxState(1);
 			RefreshBar();
 		}
@@ -312,7 +312,7 @@ public class PanelTurntable : PanelBase
 	{
 		if (NormalSingleton<DailyMgr>.Instance.count_lucky >= 10 && NormalSingleton<DailyMgr>.Instance.array_luckyBoxState[2] == 0)
 		{
-			LayerHome.getInstance().openConfrim(1, 8);
+			LayerHome.getInstance().openConfirm(1, 8);
 			NormalSingleton<DailyMgr>.Instance.ChangeBoxState(2);
 			RefreshBar();
 		}

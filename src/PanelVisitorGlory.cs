@@ -16,12 +16,12 @@ public class PanelVisitorGlory : PanelBase
 		Tracking.Instance.setEvent("event_2");
 		UnityToIOS.UMEvent_GarbeNix("ads_RV_4");
 		EventCenter.AddListener(EventType.ad_visitorGlory, adCB);
-		UnityEngine.Debug.Log(UserDataMgr.getInstance().curVisiterGlory);
+		UnityEngine.Debug.Log(UserDataMgr.getInstance().curVisitorGlory);
 	}
 
 	private void Start()
 	{
-		gloryCount = UserDataMgr.getInstance().curVisiterGlory;
+		gloryCount = UserDataMgr.getInstance().curVisitorGlory;
 		text_reward1.text = gloryCount.ToString();
 		text_reward2.text = gloryCount.ToString();
 		text_reward3.text = (gloryCount * 3).ToString();
@@ -36,7 +36,7 @@ public class PanelVisitorGlory : PanelBase
 	{
 		close();
 		// The reward is granted in the confirm callback, only after the popup is confirmed.
-		LayerHome.getInstance().openConfrim(5, gloryCount, delegate
+		LayerHome.getInstance().openConfirm(5, gloryCount, delegate
 		{
 			UserDataMgr.getInstance().AddVisitorGlory(gloryCount);
 		});
@@ -50,7 +50,7 @@ public class PanelVisitorGlory : PanelBase
 	private void adCB()
 	{
 		close();
-		LayerHome.getInstance().openConfrim(5, gloryCount * 3, delegate
+		LayerHome.getInstance().openConfirm(5, gloryCount * 3, delegate
 		{
 			UserDataMgr.getInstance().AddVisitorGlory(gloryCount * 3);
 		});
@@ -60,7 +60,7 @@ public class PanelVisitorGlory : PanelBase
 	{
 		close();
 		// Closing still grants the base reward, the same as a plain claim.
-		LayerHome.getInstance().openConfrim(5, gloryCount, delegate
+		LayerHome.getInstance().openConfirm(5, gloryCount, delegate
 		{
 			UserDataMgr.getInstance().AddVisitorGlory(gloryCount);
 		});

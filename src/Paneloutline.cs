@@ -18,7 +18,7 @@ public class Paneloutline : PanelBase
     {
         close();
         // 与广告领取相同，确认后计入本级金币
-        LayerHome.getInstance().openConfrim(0, UserDataMgr.getInstance().outLineReward, delegate
+        LayerHome.getInstance().openConfirm(0, UserDataMgr.getInstance().outLineReward, delegate
         {
             UserDataMgr.getInstance().onCurlvCoinChange(UserDataMgr.getInstance().outLineReward);
         });

@@ -32,7 +32,7 @@ public class PanelunlockTip : PanelBase
 
 	private DragonBones.UnityArmatureComponent dragon;
 
-	private Transform lastTans;
+	private Transform lastTrans;
 
 	private Transform midTrans;
 
@@ -141,7 +141,7 @@ public class PanelunlockTip : PanelBase
 			gameObject.transform.localPosition = new Vector3((float)(i + 1) * 250f - 125f, 0f);
 			list_trans.Add(gameObject.transform);
 			gameObject.GetComponent<UnlockAnimCell>().Init(i, list_AnimCell[i]);
-			lastTans = gameObject.transform;
+			lastTrans = gameObject.transform;
 			lastIndex = i;
 		}
 	}
@@ -221,10 +221,10 @@ public class PanelunlockTip : PanelBase
 			// entry, so five cells can show the whole list.
 			if ((float)GetPosInParPar(list_trans[i]) <= -500f)
 			{
-				list_trans[i].localPosition = lastTans.localPosition + new Vector3(250f, 0f);
+				list_trans[i].localPosition = lastTrans.localPosition + new Vector3(250f, 0f);
 				lastIndex++;
 				list_trans[i].GetComponent<UnlockAnimCell>().Init(lastIndex, list_AnimCell[lastIndex]);
-				lastTans = list_trans[i];
+				lastTrans = list_trans[i];
 			}
 		}
 	}

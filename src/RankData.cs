@@ -18,7 +18,7 @@ public class RankData
         return ExpandClass.GetBigInt(StringNumber.GetNumber(value));
     }
 
-    public BigInt GetRewardBySeccond()
+    public BigInt GetRewardBySecond()
     {
         return new BigInt(reward);
     }

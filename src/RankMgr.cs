@@ -135,7 +135,7 @@ public class RankMgr : NormalSingleton<RankMgr>
         BigInt allCompanyCoin = new BigInt();
         for (int i = 0; i < list_holdShares_index.Count; i++)
         {
-            allCompanyCoin += ConfigDataMgr.getInstance().list_ranks[list_holdShares_index[i]].GetRewardBySeccond();
+            allCompanyCoin += ConfigDataMgr.getInstance().list_ranks[list_holdShares_index[i]].GetRewardBySecond();
         }
         return allCompanyCoin;
     }

@@ -14,7 +14,7 @@ public class ScrollRectPageCtrl : MonoBehaviour, IBeginDragHandler,IEndDragHandl
     private float[] pageArray = new float[] { 0, 0.25f, 0.5f, 0.75f, 1.0f };
     private float targetHzPos;
 
-    private bool isDraging;
+    private bool isDragging;
     private int pageIndex;
     private float startPosx;
 
@@ -25,7 +25,7 @@ public class ScrollRectPageCtrl : MonoBehaviour, IBeginDragHandler,IEndDragHandl
 
     void Update()
     {
-        if (!isDraging)
+        if (!isDragging)
         {
             // Exponential ease at rate 12 per second. It runs only while the user is not dragging,
             // so the drag keeps control.
@@ -102,13 +102,13 @@ public class ScrollRectPageCtrl : MonoBehaviour, IBeginDragHandler,IEndDragHandl
 
     public void OnBeginDrag(PointerEventData eventData)
     {
-        isDraging = true;
+        isDragging = true;
         startPosx = scrollRect.horizontalNormalizedPosition;
     }
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        isDraging = false;
+        isDragging = false;
         float endPosx = scrollRect.horizontalNormalizedPosition;
 
         //滑动翻页

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 public class Test_hole : MonoBehaviour
 {
     public Transform cellPar;
-    private Transform lastTans;
+    private Transform lastTrans;
     private bool IsAnimPlaying;
 
     private void Awake()
@@ -27,7 +27,7 @@ public class Test_hole : MonoBehaviour
             go.transform.localPosition = new Vector3((i + 0.5f) * 150f, 0);
             list_trans.Add(go.transform);
             go.transform.Find("Text").GetComponent<Text>().text = i.ToString();
-            lastTans = go.transform;
+            lastTrans = go.transform;
         }
 
         IsAnimPlaying = true;
@@ -58,11 +58,11 @@ public class Test_hole : MonoBehaviour
                 // cell, so spacing stays 150.
                 if (GetPosInParPar(list_trans[i]) <= -150 * 2)//超出节点
                 {
-                    list_trans[i].localPosition = lastTans.localPosition + new Vector3(150, 0);
+                    list_trans[i].localPosition = lastTrans.localPosition + new Vector3(150, 0);
                     // The name carries the cell's number and must stay an integer for int.Parse.
-                    list_trans[i].gameObject.name = ((int.Parse(lastTans.name) + 1).ToString());
+                    list_trans[i].gameObject.name = ((int.Parse(lastTrans.name) + 1).ToString());
                     list_trans[i].Find("Text").GetComponent<Text>().text = list_trans[i].gameObject.name;
-                    lastTans = list_trans[i];
+                    lastTrans = list_trans[i];
                 }
             }
         }

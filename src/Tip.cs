@@ -49,13 +49,13 @@ public class Tip : MonoBehaviour
     {
         // The 4 s move sets the sequence length, so the object is faded out by 1.0 s but destroyed
         // only at 4 s.
-        Sequence mySequecnce = DOTween.Sequence();
-        mySequecnce.Append(GetComponent<CanvasGroup>().DOFade(1f, 0.2f));
+        Sequence mySequence = DOTween.Sequence();
+        mySequence.Append(GetComponent<CanvasGroup>().DOFade(1f, 0.2f));
 
         // The move is relative: the tip drifts up by 30 from wherever it starts.
-        mySequecnce.Insert(0f, transform.DOBlendableLocalMoveBy(new Vector3(0, 30), 4, false));
-        mySequecnce.Insert(0.8f, GetComponent<CanvasGroup>().DOFade(0, 0.2f));
-        mySequecnce.AppendCallback(() =>
+        mySequence.Insert(0f, transform.DOBlendableLocalMoveBy(new Vector3(0, 30), 4, false));
+        mySequence.Insert(0.8f, GetComponent<CanvasGroup>().DOFade(0, 0.2f));
+        mySequence.AppendCallback(() =>
         {
             Destroy(gameObject);
         });

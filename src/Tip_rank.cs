@@ -30,14 +30,14 @@ public class Tip_rank : MonoBehaviour
     //上浮动画
     void Anim2()
     {
-        Sequence mySequecnce = DOTween.Sequence();
-        mySequecnce.Append(GetComponent<CanvasGroup>().DOFade(1f, 0.2f));
+        Sequence mySequence = DOTween.Sequence();
+        mySequence.Append(GetComponent<CanvasGroup>().DOFade(1f, 0.2f));
 
         // Rises 30 over 0.3 s. The fade-out runs from 0.8 to 1.0 s, so the object is destroyed at
         // 1.0 s.
-        mySequecnce.Insert(0f, transform.DOBlendableLocalMoveBy(new Vector3(0, 30), 0.3f, false));
-        mySequecnce.Insert(0.8f, GetComponent<CanvasGroup>().DOFade(0, 0.2f));
-        mySequecnce.AppendCallback(() =>
+        mySequence.Insert(0f, transform.DOBlendableLocalMoveBy(new Vector3(0, 30), 0.3f, false));
+        mySequence.Insert(0.8f, GetComponent<CanvasGroup>().DOFade(0, 0.2f));
+        mySequence.AppendCallback(() =>
         {
             Destroy(gameObject);
         });

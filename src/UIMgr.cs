@@ -105,7 +105,7 @@ public class UIMgr : MonoBehaviour
         go.name = "Scene" + s.name;
     }
 
-    public string getClssPrefabPathByName(string name)
+    public string getClassPrefabPathByName(string name)
     {
         string obj = "";
         if (classDic.TryGetValue(name, out obj))
@@ -140,7 +140,7 @@ public class UIMgr : MonoBehaviour
     /// </summary>
     public GameObject instantiateGameObjectByName(string prefabName, Transform parent = null)
     {
-        string prefabPath = getClssPrefabPathByName(prefabName);
+        string prefabPath = getClassPrefabPathByName(prefabName);
         if (string.IsNullOrEmpty(prefabPath))
         {
             Debug.LogWarning("未获取到预设" + prefabName + "对应的prefabpath，请检查classDictionary是否有相应数据。");

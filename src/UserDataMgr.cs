@@ -88,7 +88,7 @@ public class UserDataMgr
     /// <summary>
     /// 开场动画时间轴：0 时车辆静止
     /// </summary>
-    public float animTmeLine = 1f;
+    public float animTimeLine = 1f;
     /// <summary>
     /// 开场动画结束时重置的 buff 倒计时
     /// </summary>
@@ -107,7 +107,7 @@ public class UserDataMgr
     /// <summary>
     /// 常规收益倍率（测试可改）
     /// </summary>
-    public int doublePrefit_normal = 1;
+    public int doubleProfit_normal = 1;
 
     /// <summary>
     /// 每块鸡场说话进度
@@ -157,7 +157,7 @@ public class UserDataMgr
     #region 度假村
     public int timeStamp_curBuildEnd;
     public int VisitorIndex = -1;
-    public int curVisiterGlory;
+    public int curVisitorGlory;
     private int visitorGlory;
     private int gift_reward;
 
@@ -187,7 +187,7 @@ public class UserDataMgr
         gem = DataMgr.Get<int>("gem");
         board = DataMgr.Get<int>("board");
         isGuidePassed = DataMgr.Get<int>("isGuidePassed") == 1;
-        doublePrefit_normal = Mathf.Max(1, DataMgr.Get<int>("doublePrefit_normal"));
+        doubleProfit_normal = Mathf.Max(1, DataMgr.Get<int>("doublePrefit_normal"));
         talkIndexDic = GetJson("talkIndexDic", new Dictionary<int, int>());
         for (int i = 0; i < GlobalConst.maxFactoryCount; i++)
         {
@@ -422,9 +422,9 @@ public class UserDataMgr
         return FactoriesMgr.Instance.GetFactoryStarByIndex(index);
     }
 
-    public void onUnlcokAdCountAdd(int index, int needCount)
+    public void onUnlockAdCountAdd(int index, int needCount)
     {
-        FactoriesMgr.Instance.onUnlcokAdCountAdd(index, needCount);
+        FactoriesMgr.Instance.onUnlockAdCountAdd(index, needCount);
         savePlayerData();
     }
 
@@ -483,7 +483,7 @@ public class UserDataMgr
     public BigInt GetRewardForAddCoin()
     {
         int lv = playerData.storeroomData.level;
-        return ConfigDataMgr.getInstance().data_Cars[lv - 1].getPorfit(lv) * 240f;
+        return ConfigDataMgr.getInstance().data_Cars[lv - 1].getProfit(lv) * 240f;
     }
     #endregion
 
@@ -491,9 +491,9 @@ public class UserDataMgr
     /// <summary>
     /// 双倍收益期间为 2 倍常规倍率
     /// </summary>
-    public int doublePrefit
+    public int doubleProfit
     {
-        get { return (buffTargetTime_double > Tools.GetCurTime() ? 2 : 1) * doublePrefit_normal; }
+        get { return (buffTargetTime_double > Tools.GetCurTime() ? 2 : 1) * doubleProfit_normal; }
     }
 
     public int doubleCarSpeed3
@@ -710,7 +710,7 @@ public class UserDataMgr
     public void AddVisitorGlory(int glory)
     {
         visitorGlory += glory;
-        curVisiterGlory = 0;
+        curVisitorGlory = 0;
         DataMgr.Set<int>("visitorGlory", visitorGlory);
         EventCenter.Broadcast(EventType.OnGloryChange);
     }

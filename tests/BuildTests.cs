@@ -122,10 +122,10 @@ public class BuildTests
         TestGame.Boot(TestGame.Passed("OpenBuildTimes", 1, "curBuildIndex", 2, "visitorGlory", 100, "time_lastClaimGlory", Tools.GetCurTime() - 3 * 3600 - 1800));
         OpenResort();
         // Rating 1 brings 1 glory an hour: three hours waiting, still there after leaving unclaimed.
-        Assert.Equal(3, TestGame.User.curVisiterGlory);
+        Assert.Equal(3, TestGame.User.curVisitorGlory);
         TestGame.Click("LayerBuild", "OnBackClick");
         OpenResort();
-        Assert.Equal(3, TestGame.User.curVisiterGlory);
+        Assert.Equal(3, TestGame.User.curVisitorGlory);
         Assert.Equal(1, TestGame.User.VisitorIndex);
         Assert.Equal(230, TestGame.User.GetGlory());
         TestGame.Click("cell1", "OnVisitorClick");

@@ -27,7 +27,7 @@ public class DailyTests
 
         TestGame.Click("PanelSignin", morning ? "onClaim1" : "onClaim2");
         Claim();
-        BigInt reward = ConfigDataMgr.getInstance().data_Cars[0].getPorfit(1) * 240f;
+        BigInt reward = ConfigDataMgr.getInstance().data_Cars[0].getProfit(1) * 240f;
         Assert.Equal(reward.value, TestGame.User.coin.value);
         Assert.Equal(10, Gems);
         Assert.Equal(1, PlayerPrefs.GetInt("P_signinCount"));

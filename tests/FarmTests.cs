@@ -32,7 +32,7 @@ public class FarmTests
     {
         TestGame.Boot(TestGame.Passed("playerlv", 4, "coin", Coins(100000), "gem", 5));
         Assert.Equal(new[] { 0, 2 }, TestGame.User.getUnlockAdCount(1, 2));
-        TestGame.User.onUnlcokAdCountAdd(1, 2);
+        TestGame.User.onUnlockAdCountAdd(1, 2);
         Assert.Equal(new[] { 1, 2 }, TestGame.User.getUnlockAdCount(1, 1));
 
         TestGame.Click("factory1", "onAdClick");
@@ -178,7 +178,7 @@ public class FarmTests
         TestGame.User.onStockChange(new BigInt(1000000), true);
         TestGame.Wait(8);
         // The cars that left since then each took a full load of the new level.
-        long load = long.Parse(ConfigDataMgr.getInstance().data_Cars[1].getPorfit(2).value);
+        long load = long.Parse(ConfigDataMgr.getInstance().data_Cars[1].getProfit(2).value);
         long taken = 1000000 - long.Parse(TestGame.User.stock.value);
         Assert.True(taken > 0 && taken % load == 0);
         TestGame.Restart();

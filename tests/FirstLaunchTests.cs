@@ -18,13 +18,13 @@ public class FirstLaunchTests
     {
         TestGame.Boot();
         // The intro types its text while the cars stand still.
-        Assert.Equal(0f, TestGame.User.animTmeLine);
+        Assert.Equal(0f, TestGame.User.animTimeLine);
         string intro = ConfigDataMgr.getInstance().text_dic["CGCtrl"]["text_desc"];
         Assert.StartsWith(TestGame.Text("LayerHome/cg/text"), intro);
         TestGame.Wait(intro.Length * 0.1f + 5);
         Assert.Null(Play.Find("LayerHome/cg"));
         Assert.Equal(1, PlayerPrefs.GetInt("CG"));
-        Assert.Equal(1f, TestGame.User.animTmeLine);
+        Assert.Equal(1f, TestGame.User.animTimeLine);
 
         // Illustrations, one per tap, then step 3.
         var guide = TestGame.Find<PanelGuide>("PanelGuide");

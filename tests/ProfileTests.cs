@@ -42,18 +42,18 @@ public class ProfileTests
     {
         TestGame.Boot(TestGame.Passed("first_doubleBuff", 1));
         BigInt load = new BigInt(100);
-        Assert.Equal(1, TestGame.User.doublePrefit);
+        Assert.Equal(1, TestGame.User.doubleProfit);
         TestGame.Click("LayerHome", "onBuffDoubleClick");
         TestGame.Click("PanelNormalBuff", "onAdClick");
         TestGame.Wait(1);
-        Assert.Equal(2, TestGame.User.doublePrefit);
+        Assert.Equal(2, TestGame.User.doubleProfit);
         Assert.Equal(2, TestGame.User.doubleCarSpeed3);
         Assert.Equal(1, TestGame.User.buff_double_lv);
         BigInt coin = TestGame.User.coin;
         TestGame.User.onStockChange(new BigInt(1000), true);
         TestGame.Wait(12);
         BigInt paid = TestGame.User.coin - coin;
-        long load1 = long.Parse(ConfigDataMgr.getInstance().data_Cars[0].getPorfit(1).value);
+        long load1 = long.Parse(ConfigDataMgr.getInstance().data_Cars[0].getProfit(1).value);
         Assert.Equal(0, long.Parse(paid.value) % (2 * load1));
         Assert.True(paid > 0);
     }
