@@ -50,10 +50,9 @@ public class BigInt {
         }
         else
         {
-            num.value = num1.value.Reduce(num2.value);
-            // Compare means greater than or equal, so on equal magnitudes the result is zero with
-            // num1's sign.
-            if (num1.value.Compare(num2.value))
+            num.value = num1.value.Subtract(num2.value);
+            // On equal magnitudes the result is zero with num1's sign.
+            if (num1.value.GreaterOrEqual(num2.value))
             {
                 num.positiveNumber = num1.positiveNumber;
             }
@@ -69,14 +68,14 @@ public class BigInt {
     {
         var num = new BigInt();
         // The string operand is treated as non-negative.
-        if (num1.value.Compare(num2))
+        if (num1.value.GreaterOrEqual(num2))
         {
             num.positiveNumber = num1.positiveNumber;
             if (num1.positiveNumber)
             {
                 num.value = num1.value.Add(num2);
             }
-            else num.value = num1.value.Reduce(num2);
+            else num.value = num1.value.Subtract(num2);
         }
         else
         {
@@ -85,18 +84,18 @@ public class BigInt {
             {
                 num.value = num2.Add(num1.value);
             }
-            else num.value = num2.Reduce(num1.value);
+            else num.value = num2.Subtract(num1.value);
         }
         return num;
     }
     public static BigInt operator -(BigInt num1, string num2)
     {
         var num = new BigInt();
-        if (num1.value.Compare(num2))
+        if (num1.value.GreaterOrEqual(num2))
         {
             if (num1.positiveNumber)
             {
-                num.value = num1.value.Reduce(num2);
+                num.value = num1.value.Subtract(num2);
                 num.positiveNumber = true;
             }
             else
@@ -110,7 +109,7 @@ public class BigInt {
             num.positiveNumber = false;
             if (num1.positiveNumber)
             {
-                num.value = num1.value.Reduce(num2);
+                num.value = num1.value.Subtract(num2);
             }
             else
             {
@@ -124,8 +123,8 @@ public class BigInt {
         var num = new BigInt();
         if (num1.positiveNumber == num2.positiveNumber)
         {
-            num.value = num1.value.Reduce(num2.value);
-            if (num1.value.Compare(num2.value))
+            num.value = num1.value.Subtract(num2.value);
+            if (num1.value.GreaterOrEqual(num2.value))
             {
                 num.positiveNumber = num1.positiveNumber;
             }
@@ -141,7 +140,7 @@ public class BigInt {
     public static BigInt operator *(BigInt num1, int num2)
     {
         var num = new BigInt();
-        num.value = num1.value.Ride(Math.Abs(num2));
+        num.value = num1.value.Multiply(Math.Abs(num2));
         num.positiveNumber = num1.positiveNumber == (num2 >= 0);
         return num;
     }
@@ -153,8 +152,8 @@ public class BigInt {
     {
         var num = new BigInt();
         // 1.5f becomes 150, so 40 × 1.5 gives "6000" and then /100 gives "60".
-        var num3 = (int)Math.Round(Math.Round(num2, 2) * 100);
-        num.value = num1.value.Ride(num3);
+        var percent = (int)Math.Round(Math.Round(num2, 2) * 100);
+        num.value = num1.value.Multiply(percent);
         num.positiveNumber = num1.positiveNumber;
         // This relies on Divide dropping two trailing digits for a divisor of 100, so the product
         // is rounded toward zero.
@@ -176,14 +175,14 @@ public class BigInt {
     public static float operator /(BigInt num1, BigInt num2)
     {
 
-        return num1.value.Divid1(num2.value);
+        return num1.value.DivideToFloat(num2.value);
     }
 
     public static BigInt operator /(BigInt num1, string num2)
     {
         var num = new BigInt();
         // The float quotient is cut to its whole part, so a ratio below 1 gives "0".
-        num.value = ((long)num1.value.Divid1(num2)).ToString();
+        num.value = ((long)num1.value.DivideToFloat(num2)).ToString();
         num.positiveNumber = num1.positiveNumber;
         return num;
     }
@@ -200,11 +199,11 @@ public class BigInt {
         {
             if (num1.positiveNumber)
             {
-                return num1.value.Compare1(num2.value);
+                return num1.value.GreaterThan(num2.value);
             }
             else
             {
-                return num2.value.Compare1(num1.value);
+                return num2.value.GreaterThan(num1.value);
             }
         }
         else return num1.positiveNumber;
@@ -219,7 +218,7 @@ public class BigInt {
     {
         if (!num1.positiveNumber)
             return false;
-        return num1.value.Compare1(num2);
+        return num1.value.GreaterThan(num2);
     }
     /// <summary>
     /// 大于
@@ -235,11 +234,11 @@ public class BigInt {
         {
             if (num1.positiveNumber)
             {
-                return num1.value.Compare1(Math.Abs(num2).ToString());
+                return num1.value.GreaterThan(Math.Abs(num2).ToString());
             }
             else
             {
-                return Math.Abs(num2).ToString().Compare1(num1.value);
+                return Math.Abs(num2).ToString().GreaterThan(num1.value);
             }
 
         }
@@ -261,11 +260,11 @@ public class BigInt {
         {
             if (num1.positiveNumber)
             {
-                return num2.value.Compare1(num1.value);
+                return num2.value.GreaterThan(num1.value);
             }
             else
             {
-                return num1.value.Compare1(num2.value);
+                return num1.value.GreaterThan(num2.value);
             }
         }
         else return num2.positiveNumber;
@@ -280,7 +279,7 @@ public class BigInt {
     {
         if (!num1.positiveNumber)
             return true;
-        return num2.Compare1(num1.value);
+        return num2.GreaterThan(num1.value);
     }
     /// <summary>
     /// 小于
@@ -294,11 +293,11 @@ public class BigInt {
         {
             if (num1.positiveNumber)
             {
-                return Math.Abs(num2).ToString().Compare1(num1.value);
+                return Math.Abs(num2).ToString().GreaterThan(num1.value);
             }
             else
             {
-                return num1.value.Compare1(Math.Abs(num2).ToString());
+                return num1.value.GreaterThan(Math.Abs(num2).ToString());
             }
         }
         else
@@ -319,11 +318,11 @@ public class BigInt {
         {
             if (num1.positiveNumber)
             {
-                return num1.value.Compare(num2.value);
+                return num1.value.GreaterOrEqual(num2.value);
             }
             else
             {
-                return num2.value.Compare(num1.value);
+                return num2.value.GreaterOrEqual(num1.value);
             }
         }
         else return num1.positiveNumber;
@@ -334,11 +333,11 @@ public class BigInt {
         {
             if (num1.positiveNumber)
             {
-                return num2.value.Compare(num1.value);
+                return num2.value.GreaterOrEqual(num1.value);
             }
             else
             {
-                return num1.value.Compare(num2.value);
+                return num1.value.GreaterOrEqual(num2.value);
             }
         }
         else return num2.positiveNumber;
@@ -353,13 +352,13 @@ public class BigInt {
     {
         if (!num1.positiveNumber)
             return false;
-        return num1.value.Compare(num2);
+        return num1.value.GreaterOrEqual(num2);
     }
     public static bool operator <=(BigInt num1, string num2)
     {
         if (!num1.positiveNumber)
             return true;
-        return num2.Compare(num1.value);
+        return num2.GreaterOrEqual(num1.value);
     }
     /// <summary>
     /// 大于等于 小于等于
@@ -374,11 +373,11 @@ public class BigInt {
         {
             if (num1.positiveNumber)
             {
-                return num1.value.Compare(Math.Abs(num2).ToString());
+                return num1.value.GreaterOrEqual(Math.Abs(num2).ToString());
             }
             else
             {
-                return Math.Abs(num2).ToString().Compare(num1.value);
+                return Math.Abs(num2).ToString().GreaterOrEqual(num1.value);
             }
         }
         else
@@ -392,11 +391,11 @@ public class BigInt {
         {
             if (num1.positiveNumber)
             {
-                return Math.Abs(num2).ToString().Compare(num1.value);
+                return Math.Abs(num2).ToString().GreaterOrEqual(num1.value);
             }
             else
             {
-                return num1.value.Compare(Math.Abs(num2).ToString());
+                return num1.value.GreaterOrEqual(Math.Abs(num2).ToString());
             }
         }
         else
@@ -520,12 +519,12 @@ public static class BigIntExpand
     }
 
     //减法
-    public static string Reduce(this string num1, string num2)
+    public static string Subtract(this string num1, string num2)
     {
         // The operands are ordered first, so the result is always the absolute difference, with
         // leading zeros removed and "0" when the two are equal.
-        var max = num1.Compare(num2) ? num1 : num2;
-        var min = num1.Compare(num2) ? num2 : num1;
+        var max = num1.GreaterOrEqual(num2) ? num1 : num2;
+        var min = num1.GreaterOrEqual(num2) ? num2 : num1;
         var maxlen = max.Length;
         var sb1 = new StringBuilder(5);
         sb1.Append(min);
@@ -603,7 +602,7 @@ public static class BigIntExpand
         return sb.ToString();
     }
     //num1>=num2 true
-    public static bool Compare(this string strNum1, string strNum2)
+    public static bool GreaterOrEqual(this string strNum1, string strNum2)
     {
         // This compares by length and then digit by digit, so it is correct only when neither
         // string has leading zeros.
@@ -619,7 +618,7 @@ public static class BigIntExpand
         return true;
     }
     //num1>num2 true
-    public static bool Compare1(this string strNum1, string strNum2)
+    public static bool GreaterThan(this string strNum1, string strNum2)
     {
         if (strNum1.Length > strNum2.Length) return true;
         else if (strNum1.Length < strNum2.Length) return false;
@@ -636,7 +635,7 @@ public static class BigIntExpand
 
     #region int,float运算
     //乘法
-    public static string Ride(this string strNum1, int num)
+    public static string Multiply(this string strNum1, int num)
     {
         var maxlen = strNum1.Length;
         var result = new int[maxlen];
@@ -689,7 +688,7 @@ public static class BigIntExpand
     /// <param name="strNum1"></param>
     /// <param name="strNum2"></param>
     /// <returns></returns>
-    public static float Divid1(this string strNum1, string strNum2)
+    public static float DivideToFloat(this string strNum1, string strNum2)
     {
         if (strNum1 == "0" || strNum2 == "0") return 0.0f;
         // Magnitudes 15 or more digits apart are clamped to 1 or 0 instead of being computed.
@@ -723,55 +722,55 @@ public static class BigIntExpand
     /// <returns></returns>
     public static string getStr2(this string strNum1)
     {
-        int num;
+        int unit;
         string str;
         if (strNum1.Length > 3)
         {
             // Picks a unit step of one for every three digits past the first group: 4 to 6 digits
             // give unit 1 and 7 to 9 digits give unit 2.
-            num = (strNum1.Length % 3) == 0 ? (strNum1.Length / 3 - 1) : (strNum1.Length / 3);
-            double num2;
+            unit = (strNum1.Length % 3) == 0 ? (strNum1.Length / 3 - 1) : (strNum1.Length / 3);
+            double leading;
             if ((strNum1.Length % 3) == 0)
             {
                 // Takes the leading group plus three more digits and divides by 1000: "1234567"
                 // gives 1234 / 1000 = 1.234.
-                num2 = double.Parse(strNum1.Substring(0, 6)) / 1000;
+                leading = double.Parse(strNum1.Substring(0, 6)) / 1000;
             }
-            else num2 = double.Parse(strNum1.Substring(0, strNum1.Length % 3 + 3)) / 1000;
+            else leading = double.Parse(strNum1.Substring(0, strNum1.Length % 3 + 3)) / 1000;
             // The value is cut, not rounded, to one decimal place, so 1.234 shows as "1.2"
             // followed by the unit.
-            str = ((int)(num2 * 10) / 10f).ToString();
+            str = ((int)(leading * 10) / 10f).ToString();
         }
         else
         {
-            num = 0;
+            unit = 0;
             str = strNum1;
         }
-        return str + GlobalConst.Units[num];
+        return str + GlobalConst.Units[unit];
     }
 
     public static string getStr(this string strNum1)
     {
-        int num;
+        int unit;
         string str;
         if (strNum1.Length > 3)
         {
-            num = (strNum1.Length % 3) == 0 ? (strNum1.Length / 3 - 1) : (strNum1.Length / 3);
-            double num2;
+            unit = (strNum1.Length % 3) == 0 ? (strNum1.Length / 3 - 1) : (strNum1.Length / 3);
+            double leading;
             if ((strNum1.Length % 3) == 0)
             {
-                num2 = double.Parse(strNum1.Substring(0, 6)) / 1000;
+                leading = double.Parse(strNum1.Substring(0, 6)) / 1000;
             }
-            else num2 = double.Parse(strNum1.Substring(0, strNum1.Length % 3 + 3)) / 1000;
+            else leading = double.Parse(strNum1.Substring(0, strNum1.Length % 3 + 3)) / 1000;
             // Keeps only the whole part, so 1.234 with unit 2 shows as "1".
-            str = ((int)((int)((int)(num2 * 10) / 10f))).ToString();
+            str = ((int)((int)(leading * 10) / 10f)).ToString();
         }
         else
         {
-            num = 0;
+            unit = 0;
             str = strNum1;
         }
-        return str + GlobalConst.Units[num];
+        return str + GlobalConst.Units[unit];
     }
     public static BigInt getOpposite(this BigInt num1)
     {

@@ -384,7 +384,7 @@ public class DailyMgr : NormalSingleton<DailyMgr>
         switch (index)
         {
             case 2:
-                done = CheckTaskClickChicken();
+                done = CheckTaskFactoryLvup();
                 break;
             case 10:
                 done = CheckTaskOrder();
@@ -397,29 +397,29 @@ public class DailyMgr : NormalSingleton<DailyMgr>
         return done;
     }
     /// <summary>
-    /// 点击次数任务检查
+    /// 升级鸡场次数任务检查
     /// </summary>
-    private bool CheckTaskClickChicken()
+    private bool CheckTaskFactoryLvup()
     {
         // Adds 49 per factory under 3 stars, otherwise FactoryMaxLevel minus its level. It stops
         // once the need is met. For example, two factories under 3 stars give 98.
-        int num = 0;
+        int levelupsLeft = 0;
         for (int i = 0; i < UserDataMgr.getInstance().playerData.factoryDatas.Count; i++)
         {
-            if(UserDataMgr.getInstance().playerData.factoryDatas[i].star < 3)
+            if(UserDataMgr.getInstance().playerData.factoryDatas[i].star < GlobalConst.FactoryMaxStar)
             {
-                num += 49;
+                levelupsLeft += 49;
             }
             else
             {
-                num += GlobalConst.FactoryMaxLevel - UserDataMgr.getInstance().playerData.factoryDatas[i].level;
+                levelupsLeft += GlobalConst.FactoryMaxLevel - UserDataMgr.getInstance().playerData.factoryDatas[i].level;
             }
-            if(num>= ConfigDataMgr.getInstance().dic_daily[2].needCount)
+            if(levelupsLeft>= ConfigDataMgr.getInstance().dic_daily[2].needCount)
             {
                 break;
             }
         }
-        return num>= ConfigDataMgr.getInstance().dic_daily[2].needCount;
+        return levelupsLeft>= ConfigDataMgr.getInstance().dic_daily[2].needCount;
     }
     /// <summary>
     /// 升阶次数任务检查

@@ -454,16 +454,16 @@ public class FactoryCtrl : MonoBehaviour
             {
                 return;
             }
-            GameObject gameObject = (Object.Instantiate(Resources.Load("ui/prefab/game/chicken")) as GameObject);
-            gameObject.transform.SetParent(chickenParent);
-            gameObject.transform.localScale = Vector3.one;
-            gameObject.transform.Find("icon").localRotation = Quaternion.Euler(0f, 0f, 0f);
+            GameObject go = Object.Instantiate(Resources.Load("ui/prefab/game/chicken")) as GameObject;
+            go.transform.SetParent(chickenParent);
+            go.transform.localScale = Vector3.one;
+            go.transform.Find("icon").localRotation = Quaternion.Euler(0f, 0f, 0f);
             // The chicken gets its 1-based number, the egg type and a walking height 60 below the
             // plot.
-            gameObject.GetComponent<Chicken>().init(this, chickenCount, data_cur.egg, transform.localPosition.y - 60);
+            go.GetComponent<Chicken>().init(this, chickenCount, data_cur.egg, transform.localPosition.y - 60);
             // The newest chicken becomes the first child, so it draws behind the older ones.
-            gameObject.transform.SetAsFirstSibling();
-            chickens.Add(gameObject.GetComponent<Chicken>());
+            go.transform.SetAsFirstSibling();
+            chickens.Add(go.GetComponent<Chicken>());
         }
     }
 
@@ -480,7 +480,7 @@ public class FactoryCtrl : MonoBehaviour
         }
         for (int i = 0; i < data_cur.chickenCount; i++)
         {
-            spawenChicken1();
+            spawnChickenUnchecked();
             if (i == data_cur.level - 1)
             {
                 isInit = false;
@@ -492,20 +492,20 @@ public class FactoryCtrl : MonoBehaviour
     /// Same as spawenChicken but with no level check. It is used when rebuilding the full set at
     /// load, on unlock, on skin change and on star-up.
     /// </summary>
-    private void spawenChicken1()
+    private void spawnChickenUnchecked()
     {
         chickenCount++;
         if (chickenCount > 18)
         {
             return;
         }
-        GameObject gameObject = (Object.Instantiate(Resources.Load("ui/prefab/game/chicken")) as GameObject);
-        gameObject.transform.SetParent(chickenParent);
-        gameObject.transform.localScale = Vector3.one;
-        gameObject.transform.Find("icon").localRotation = Quaternion.Euler(0f, 0f, 0f);
-        gameObject.GetComponent<Chicken>().init(this, chickenCount, data_cur.egg, transform.localPosition.y - 60);
-        gameObject.transform.SetAsFirstSibling();
-        chickens.Add(gameObject.GetComponent<Chicken>());
+        GameObject go = Object.Instantiate(Resources.Load("ui/prefab/game/chicken")) as GameObject;
+        go.transform.SetParent(chickenParent);
+        go.transform.localScale = Vector3.one;
+        go.transform.Find("icon").localRotation = Quaternion.Euler(0f, 0f, 0f);
+        go.GetComponent<Chicken>().init(this, chickenCount, data_cur.egg, transform.localPosition.y - 60);
+        go.transform.SetAsFirstSibling();
+        chickens.Add(go.GetComponent<Chicken>());
     }
 
     public void runChicken(Vector3 pos)
@@ -873,9 +873,9 @@ public class FactoryCtrl : MonoBehaviour
     /// </summary>
     public void onUnlock(bool payCoin = true)
     {
-        int ads_LV = 52 + index * 3;
-        UnityToIOS.UMEvent_GarbeNix("ads_RV_" + ads_LV);
-        Debug.Log("鸡场" + index + "解锁，代码ads_RV_" + ads_LV);
+        int eventId = 52 + index * 3;
+        UnityToIOS.UMEvent_GarbeNix("ads_RV_" + eventId);
+        Debug.Log("鸡场" + index + "解锁，代码ads_RV_" + eventId);
         // The unlock is saved before data_cur is rebuilt, so the new info reads the opened level.
         UserDataMgr.getInstance().onFactoryOpen(data_cur.index, payCoin ? data_cur.unlockCost : new BigInt());
         open = true;

@@ -43,11 +43,11 @@ public class IOSToUnity : MonoBehaviour {
                 UnityToIOS.UMEvent_GarbeNix("ads_RV_27");
                 // Event id grows by 3 per unlocked barn from 52 and is capped at 100; a second
                 // event is sent at that id plus 2.
-                int autoChoseLeftPanel = 52 + UserDataMgr.getInstance().adUnlockIndex * 3;
-                autoChoseLeftPanel = autoChoseLeftPanel > 100 ? 100 : autoChoseLeftPanel;
-                UnityToIOS.UMEvent_GarbeNix("ads_RV_" + autoChoseLeftPanel);
-                Debug.Log("鸡场"+ UserDataMgr.getInstance().adUnlockIndex+"解锁，代码ads_RV_"+ autoChoseLeftPanel);
-                UnityToIOS.UMEvent_GarbeNix("ads_RV_"+(autoChoseLeftPanel+2));
+                int eventId = 52 + UserDataMgr.getInstance().adUnlockIndex * 3;
+                eventId = eventId > 100 ? 100 : eventId;
+                UnityToIOS.UMEvent_GarbeNix("ads_RV_" + eventId);
+                Debug.Log("鸡场"+ UserDataMgr.getInstance().adUnlockIndex+"解锁，代码ads_RV_"+ eventId);
+                UnityToIOS.UMEvent_GarbeNix("ads_RV_"+(eventId+2));
                 EventCenter.Broadcast<int>(EventType.ad_unlock, UserDataMgr.getInstance().adUnlockIndex);
                 break;
             case "starup":

@@ -148,10 +148,10 @@ public class PanelAddGem : PanelBase
     void AdCallBack()
     {
         // Keeps a running total of express ad rewards claimed.
-        int a= DataMgr.Get<int>("sum_kuaidi");
+        int expressCount= DataMgr.Get<int>(DataKey.SUM_EXPRESS_COUNT);
         int reward = GetReward();
-        a++;
-        DataMgr.Set<int>("sum_kuaidi", a);
+        expressCount++;
+        DataMgr.Set<int>(DataKey.SUM_EXPRESS_COUNT, expressCount);
         LayerHome.getInstance().openConfirm(1,reward, delegate { NormalSingleton<DailyMgr>.Instance.ChangeExpressCount(); });
 
     }

@@ -48,9 +48,9 @@ public class PanelBuildTip : PanelBase
     {
         // The panel closes toward the info node on the build layer; this path must exist or Find
         // returns null.
-        var a = UIMgr.getInstance().panelParent.Find("LayerBuild/node_game/node_UI/node_top/img_node_info").transform.position;
-        Debug.Log(a.x+"/"+a.y);
-        base.close(a);
+        var targetPos = UIMgr.getInstance().panelParent.Find("LayerBuild/node_game/node_UI/node_top/img_node_info").transform.position;
+        Debug.Log(targetPos.x+"/"+targetPos.y);
+        base.close(targetPos);
 
     }
 }

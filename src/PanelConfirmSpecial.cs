@@ -9,22 +9,22 @@ public class PanelConfirmSpecial : PanelBase {
     int gem;
     public Text text_gem;
 
-    Action action1;
+    Action callback;
 
     /// <summary>
-    /// gem defaults to 1. Claiming plays the combined coin and gem animation with action1 as its
-    /// callback.
+    /// gem defaults to 1. Claiming plays the combined coin and gem animation; callback runs when
+    /// its coin part ends.
     /// </summary>
     public void Init(BigInt reward, int gem = 1, Action callback = null) {
         this.coin = reward;
         this.gem = gem;
-        this.action1 = callback;
+        this.callback = callback;
         text_coin.text = "x" + BigIntExpand.getStr2(reward);
         text_gem.text = "x" + gem;
     }
 
     public void OnClaimClick() {
-        UIMgr.getInstance().showCoinAndGemAnim(coin, gem, action1);
+        UIMgr.getInstance().showCoinAndGemAnim(coin, gem, callback);
         close();
     }
 }

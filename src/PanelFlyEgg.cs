@@ -136,19 +136,19 @@ public class PanelFlyEgg : PanelBase
     /// </summary>
     public int getRandomTime()
     {
-        int min = 0;
+        int totalWeight = 0;
         for (int i = 0; i < randomList.Length; i++)
         {
-            min += randomList[i];
+            totalWeight += randomList[i];
         }
 
-        int rand = Random.Range(0, min);
+        int rand = Random.Range(0, totalWeight);
         int index = 0;
-        int borderMin = randomList[0];
-        while (rand >= borderMin)
+        int upperBound = randomList[0];
+        while (rand >= upperBound)
         {
             index++;
-            borderMin += randomList[index];
+            upperBound += randomList[index];
         }
 
         return ((index + 1) * 10);

@@ -21,10 +21,10 @@ public class PanelGemAnim : MonoBehaviour
     private BigInt coinCount;
     private int starCount;
 
-    System.Action callback1 = null;
-    System.Action callback2 = null;
-    System.Action callback5 = null;
-    private Transform starTrs1=null, starTrs2=null;
+    System.Action coinCallback = null;
+    System.Action gemCallback = null;
+    System.Action starCallback = null;
+    private Transform startTrs1=null, startTrs2=null;
 
     public Sprite[] iconList;
     public Image icon;
@@ -32,41 +32,41 @@ public class PanelGemAnim : MonoBehaviour
     void Awake()
     {
         // Sizes the panel to the design width and scales its height by the screen aspect; a
-        // 1080x2400 screen with a design width of 720 gives 720x1600.
+        // 1080x2400 screen gives 750x1666.
         this.GetComponent<RectTransform>().sizeDelta = new Vector3(GlobalConst.DesignWidth, Screen.height * GlobalConst.DesignWidth / Screen.width);
     }
-    public void ShowGemAnim(int gemCount, System.Action callback = null, Transform starTrs = null)
+    public void ShowGemAnim(int gemCount, System.Action callback = null, Transform startTrs = null)
     {
         this.gemCount = gemCount;
-        callback2 = callback;
-        starTrs2 = starTrs;
-        // Set before the burst starts; no shown code reads this value.
+        gemCallback = callback;
+        startTrs2 = startTrs;
+        // Set before the burst starts; nothing reads this value.
         animtype = 1;
         // Resets the gem burst counter so each call spawns a fresh run of ten sprites.
-        count2 = 0;
+        gemStep = 0;
         showAnim_gem();
     }
-    public void ShowCoinAnim(BigInt coinCount, System.Action callback = null, Transform starTrs = null)
+    public void ShowCoinAnim(BigInt coinCount, System.Action callback = null, Transform startTrs = null)
     {
         this.coinCount = coinCount;
-        callback1 = callback;
-        starTrs1 = starTrs;
+        coinCallback = callback;
+        startTrs1 = startTrs;
         animtype = 0;
-        // Coin and star bursts both use count1 here, but the coin loop is the only one that reads
+        // Coin and star bursts both reset coinStep here, but the coin loop is the only one that reads
         // it.
-        count1 = 0;
+        coinStep = 0;
         showAnim_coin();
     }
-    public void ShowStarAnim(int starCount, System.Action callback = null, Transform starTrs = null)
+    public void ShowStarAnim(int starCount, System.Action callback = null, Transform startTrs = null)
     {
         this.starCount =starCount;
-        callback5 = callback;
-        // Stars reuse starTrs1, the coin source slot, so a star burst started while a coin burst
+        starCallback = callback;
+        // Stars reuse startTrs1, the coin source slot, so a star burst started while a coin burst
         // runs moves the coin sprites' start point too.
-        starTrs1 = starTrs;
+        startTrs1 = startTrs;
         animtype = 5;
-        count1 = 0;
-        count5 = 0;
+        coinStep = 0;
+        starStep = 0;
         showAnim_star();
     }
 
@@ -123,7 +123,7 @@ public class PanelGemAnim : MonoBehaviour
     /// </summary>
     private Vector3 pos1, pos2, pos3;
     private Vector3[] posList;
-    private int count1, count2, count5;
+    private int coinStep, gemStep, starStep;
     void showAnim_coin()
     {
         pos3 = coinPar.localPosition;
@@ -132,43 +132,43 @@ public class PanelGemAnim : MonoBehaviour
         float offset = Random.Range(0f, 0.3f);
         GameObject go = ObjectPoolSingleton.Instance.OutPool("fly", this.transform);
         go.transform.localPosition = Vector3.zero;
-        if (starTrs1 != null)
+        if (startTrs1 != null)
         {
-            go.transform.position = starTrs1.position;
+            go.transform.position = startTrs1.position;
         }
         go.transform.Find("coin").gameObject.SetActive(true);
         go.transform.Find("gem").gameObject.SetActive(false);
         go.transform.Find("star").gameObject.SetActive(false);
         go.transform.localScale = Vector3.one;
 
-        // x and y are deliberately crossed when building pos2: xtp23 becomes the control point's y
-        // and ytp23 its x.
-        float xtp23 = (float)(pos3.x - pos1.x) * offset + pos1.y + (pos3.y - pos1.y) * 0.2f;
-        float ytp23 = (float)((pos1.x) + (pos3.x - pos1.x) * 0.2f - (pos3.y - pos1.y) * offset);
+        // x and y are deliberately crossed: the control point's y is built from the x-span and its
+        // x from the y-span.
+        float controlY = (pos3.x - pos1.x) * offset + pos1.y + (pos3.y - pos1.y) * 0.2f;
+        float controlX = pos1.x + (pos3.x - pos1.x) * 0.2f - (pos3.y - pos1.y) * offset;
 
         pos1 = go.transform.localPosition;
-        pos2 = new Vector3(ytp23, xtp23, 0f);
+        pos2 = new Vector3(controlX, controlY, 0f);
         posList = new Vector3[] { pos1, pos2, pos3 };
 
         // Schedules 20 coin sprites in all (counts 0 to 19) plus the one already spawned by the
         // first call, each one frame apart via a near-zero Invoke.
-        if (count1 < 20)
+        if (coinStep < 20)
         {
             // On the last scheduled step the amount is credited and the callback runs before the
             // final sprites have landed.
-            if (count1==19)
+            if (coinStep==19)
             {
                 // Returns this whole panel to the pool after 0.5 s, which leaves time for the 0.3
                 // s flights already in progress to finish.
                 Invoke("JoinPool", 0.5f);
                 showCoinTip(coinCount);
 
-                if (callback1 != null)
-                    callback1();
+                if (coinCallback != null)
+                    coinCallback();
             }
 
             Invoke("showAnim_coin", 0.0001f);
-            count1++;
+            coinStep++;
         }
 
         // Each sprite rejoins the pool when its own 0.3 s flight ends, independent of the panel's
@@ -182,38 +182,38 @@ public class PanelGemAnim : MonoBehaviour
         float offset = Random.Range(0f, 0.3f);
         GameObject go = ObjectPoolSingleton.Instance.OutPool("fly", this.transform);
         go.transform.localPosition = Vector3.zero;
-        if (starTrs2 != null)
+        if (startTrs2 != null)
         {
-            go.transform.position = starTrs2.position;
+            go.transform.position = startTrs2.position;
         }
         go.transform.Find("coin").gameObject.SetActive(false);
         go.transform.Find("star").gameObject.SetActive(false);
         go.transform.Find("gem").gameObject.SetActive(true);
         go.transform.localScale = Vector3.one;
 
-        float xtp23 = (float)(pos3.x - pos1.x) * offset + pos1.y + (pos3.y - pos1.y) * 0.2f;
-        float ytp23 = (float)((pos1.x) + (pos3.x - pos1.x) * 0.2f - (pos3.y - pos1.y) * offset);
+        float controlY = (pos3.x - pos1.x) * offset + pos1.y + (pos3.y - pos1.y) * 0.2f;
+        float controlX = pos1.x + (pos3.x - pos1.x) * 0.2f - (pos3.y - pos1.y) * offset;
 
         pos1 = go.transform.localPosition;
-        pos2 = new Vector3(ytp23, xtp23, 0f);
+        pos2 = new Vector3(controlX, controlY, 0f);
         posList = new Vector3[] { pos1, pos2, pos3 };
 
         // Gem bursts are half as long: ten scheduled steps.
-        if (count2 < 10)
+        if (gemStep < 10)
         {
-            if (count2 == 9)
+            if (gemStep == 9)
             {
                 // Converts the int gem amount to BigInt so it can share the coin tip formatting.
                 showGemTip(new BigInt(gemCount));
 
                 Invoke("JoinPool", 0.5f);
 
-                if (callback2 != null)
-                    callback2();
+                if (gemCallback != null)
+                    gemCallback();
             }
 
             Invoke("showAnim_gem", 0.0001f);
-            count2++;
+            gemStep++;
         }
 
         go.transform.DOLocalPath(posList, 0.3f, PathType.CatmullRom, PathMode.Sidescroller2D).SetEase(Ease.InSine).OnComplete(() =>
@@ -225,35 +225,35 @@ public class PanelGemAnim : MonoBehaviour
         float offset = Random.Range(0f, 0.3f);
         GameObject go = ObjectPoolSingleton.Instance.OutPool("fly", this.transform);
         go.transform.localPosition = Vector3.zero;
-        if (starTrs1 != null)
+        if (startTrs1 != null)
         {
-            go.transform.position = starTrs1.position;
+            go.transform.position = startTrs1.position;
         }
         go.transform.Find("coin").gameObject.SetActive(false);
         go.transform.Find("gem").gameObject.SetActive(false);
         go.transform.Find("star").gameObject.SetActive(true);
         go.transform.localScale = Vector3.one;
 
-        float xtp23 = (float)(pos3.x - pos1.x) * offset + pos1.y + (pos3.y - pos1.y) * 0.2f;
-        float ytp23 = (float)((pos1.x) + (pos3.x - pos1.x) * 0.2f - (pos3.y - pos1.y) * offset);
+        float controlY = (pos3.x - pos1.x) * offset + pos1.y + (pos3.y - pos1.y) * 0.2f;
+        float controlX = pos1.x + (pos3.x - pos1.x) * 0.2f - (pos3.y - pos1.y) * offset;
 
         pos1 = go.transform.localPosition;
-        pos2 = new Vector3(ytp23, xtp23, 0f);
+        pos2 = new Vector3(controlX, controlY, 0f);
         posList = new Vector3[] { pos1, pos2, pos3 };
 
-        if (count5 < 20)
+        if (starStep < 20)
         {
-            if (count5 == 19)
+            if (starStep == 19)
             {
                 Invoke("JoinPool", 0.5f);
                 showStarTip(starCount);
 
-                if (callback5 != null)
-                    callback5();
+                if (starCallback != null)
+                    starCallback();
             }
 
             Invoke("showAnim_star", 0.0001f);
-            count5++;
+            starStep++;
         }
 
         go.transform.DOLocalPath(posList, 0.3f, PathType.CatmullRom, PathMode.Sidescroller2D).SetEase(Ease.InSine).OnComplete(() =>

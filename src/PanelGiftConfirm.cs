@@ -48,11 +48,11 @@ public class PanelGiftConfirm : PanelBase
     {
         // The coin value is 24 times the profit of the current storeroom level, which is the level
         // - 1 index in data_Cars; the level must be at least 1.
-        BigInt bigint = ConfigDataMgr.getInstance().data_Cars[UserDataMgr.getInstance().playerData.storeroomData.level - 1].getProfit(UserDataMgr.getInstance().playerData.storeroomData.level) * 24f;
+        BigInt baseCoinReward = ConfigDataMgr.getInstance().data_Cars[UserDataMgr.getInstance().playerData.storeroomData.level - 1].getProfit(UserDataMgr.getInstance().playerData.storeroomData.level) * 24f;
         switch (type)
         {
             case 0: LayerHome.getInstance().openConfirm(1, new BigInt(5), () => ClaimedEnd()); break;
-            case 1: LayerHome.getInstance().openConfirm(0, bigint * 5, () => ClaimedEnd()); break;
+            case 1: LayerHome.getInstance().openConfirm(0, baseCoinReward * 5, () => ClaimedEnd()); break;
             case 2: LayerHome.getInstance().openConfirm(10, ()=>ClaimedEnd()); break;
             default:break;
         }

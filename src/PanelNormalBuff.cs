@@ -61,7 +61,7 @@ public class PanelNormalBuff : PanelBase
         UnityToIOS.UMEvent_GarbeNix("ads_RV_4");
         // The ad-complete event is subscribed in Awake and removed in OnDestroy, so a reward that
         // arrives while the panel exists is granted here.
-        EventCenter.AddListener(EventType.ad_buff, CallBack);
+        EventCenter.AddListener(EventType.ad_buff, AdCallBack);
         img_double_light.transform.DOBlendableLocalMoveBy(new Vector3(800,0),1.15f).SetLoops(-1,LoopType.Restart).SetEase(Ease.Linear);
         InitAnimChicken();
         InitAnimEgg();
@@ -73,7 +73,7 @@ public class PanelNormalBuff : PanelBase
         seq_chicken.Kill();
         seq_egg.Kill();
         seq_double.Kill();
-        EventCenter.RemoveListener(EventType.ad_buff, CallBack);
+        EventCenter.RemoveListener(EventType.ad_buff, AdCallBack);
     }
 
     public void init(int type)
@@ -216,12 +216,12 @@ public class PanelNormalBuff : PanelBase
         seq_double.Pause();
     }
 
-    void ChangeBuffLv(int lv,float timer = 0.5f)
+    void ChangeBuffLv(int lv,float duration = 0.5f)
     {
         // Each level moves the marker up 35 units; colorLv needs one entry for every possible
         // level.
-        node_lv.DOLocalMoveY(35 * lv,timer);
-        img_lv.DOColor(colorLv[lv],timer);
+        node_lv.DOLocalMoveY(35 * lv,duration);
+        img_lv.DOColor(colorLv[lv],duration);
         // GetBuffTimeByLevel gives seconds; dividing by 60 shows whole minutes, so 600 shows
         // "+10分钟".
         text_addtime.text = string.Format("+{0}分钟",UserDataMgr.getInstance().GetBuffTimeByLevel(lv)/60);
@@ -333,12 +333,12 @@ public class PanelNormalBuff : PanelBase
             buffLv = UserDataMgr.getInstance().buff_double_lv;
             UnityToIOS.UMEvent_GarbeNix("ads_RV_12");
         }
-        // Click time is kept so CallBack can measure how long the ad took.
+        // Click time is kept so AdCallBack can measure how long the ad took.
         clickBuffTimer = Tools.GetCurTime();
         UnityToIOS.showAd("buff", 0);
     }
 
-    void CallBack()
+    void AdCallBack()
     {
         var clickEndTimer = Tools.GetCurTime() - clickBuffTimer;
         // A zero or negative elapsed time, such as after a clock change, is replaced by 30

@@ -40,8 +40,8 @@ public class PanelSignin : PanelBase
     /// re-checked once per second.
     /// </summary>
     private float timer = 1;
-    bool is1;
-    bool is2;
+    bool isInSlot1;
+    bool isInSlot2;
 
     int rewardIndex;
     private void Awake()
@@ -66,12 +66,12 @@ public class PanelSignin : PanelBase
         curHour =  Tools.getCurHour();
 
         // Bounds are half-open, so hour 12 belongs only to the second slot.
-        is1 = curHour < maxHour_1 && curHour >= minHour_1;
-        is2 = curHour < maxHour_2 && curHour >= minHour_2;
+        isInSlot1 = curHour < maxHour_1 && curHour >= minHour_1;
+        isInSlot2 = curHour < maxHour_2 && curHour >= minHour_2;
         text_time1.text = minHour_1 + ":00-" + maxHour_1 + ":00";
         text_time2.text = minHour_2 + ":00-" + maxHour_2 + ":00";
 
-        if (is1)
+        if (isInSlot1)
         {
             if (UserDataMgr.getInstance().today_signin1 == 0)
             {
@@ -103,7 +103,7 @@ public class PanelSignin : PanelBase
             text_claim1.gameObject.SetActive(true);
 
         }
-        if (is2)
+        if (isInSlot2)
         {
             if (UserDataMgr.getInstance().today_signin2 == 0)
             {
@@ -148,7 +148,7 @@ public class PanelSignin : PanelBase
 
     public void onClaim1()
     {
-        if (is1)
+        if (isInSlot1)
         {
             if (UserDataMgr.getInstance().today_signin1 == 0)
             {
@@ -165,7 +165,7 @@ public class PanelSignin : PanelBase
 
     public void onClaim2()
     {
-        if (is2)
+        if (isInSlot2)
         {
             if (UserDataMgr.getInstance().today_signin2 == 0)
             {

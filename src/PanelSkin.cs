@@ -43,13 +43,13 @@ public class PanelSkin : PanelBase
 
     private void AddDragon(int index, Transform parent)
     {
-        GameObject Dragon = Instantiate(Resources.Load($"ui/prefab/game/chickenAnim/{factoryIndex}_{index}")) as GameObject;
-        Dragon.transform.SetParent(parent);
-        Dragon.transform.localPosition = new Vector3(0, -50, 0);
-        Dragon.transform.localScale = new Vector3(30, 30, 0);
+        GameObject dragon = Instantiate(Resources.Load($"ui/prefab/game/chickenAnim/{factoryIndex}_{index}")) as GameObject;
+        dragon.transform.SetParent(parent);
+        dragon.transform.localPosition = new Vector3(0, -50, 0);
+        dragon.transform.localScale = new Vector3(30, 30, 0);
         // Every skin starts still, and only the selected one walks.
-        Dragon.GetComponent<UnityArmatureComponent>().animation.Stop("walk");
-        dragons.Add(Dragon.GetComponent<UnityArmatureComponent>());
+        dragon.GetComponent<UnityArmatureComponent>().animation.Stop("walk");
+        dragons.Add(dragon.GetComponent<UnityArmatureComponent>());
     }
 
     private void ClickToggle(Toggle toggle, bool isOn)

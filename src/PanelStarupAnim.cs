@@ -148,21 +148,21 @@ public class PanelStarupAnim : PanelBase
         close();
     }
 
-    IEnumerator DoNumAnim(string num)
+    IEnumerator DoNumAnim(string range)
     {
-        string[] nums = num.Split(',');
-        int a = int.Parse(nums[0]);
-        int b = int.Parse(nums[1]);
-        int count = b - a;
-        text_ratio.text = string.Format("<color=#FFC732>x{0}%</color>", a);
+        string[] nums = range.Split(',');
+        int current = int.Parse(nums[0]);
+        int target = int.Parse(nums[1]);
+        int span = target - current;
+        text_ratio.text = string.Format("<color=#FFC732>x{0}%</color>", current);
         yield return new WaitForSeconds(0.1f);
-        while (a < b)
+        while (current < target)
         {
-            // Each tick adds 3 × (span / 100) using integer division, clamped to b. Counting
+            // Each tick adds 3 × (span / 100) using integer division, clamped to target. Counting
             // 100→200 adds 3 per 0.04s tick and takes 34 ticks, about 1.4s.
-            a += 3 * (count / 100);
-            a = a > b ? b : a;
-            text_ratio.text = string.Format("<color=#FFC732>x{0}%</color>", a);
+            current += 3 * (span / 100);
+            current = current > target ? target : current;
+            text_ratio.text = string.Format("<color=#FFC732>x{0}%</color>", current);
             yield return new WaitForSeconds(0.04f);
         }
         isCanClick = true;

@@ -7,9 +7,9 @@ using Newtonsoft.Json;
 public class PanelTask : PanelBase
 {
     public Transform content_task;
-    List<int> task_list1 = new List<int>();
-    List<int> task_list2 = new List<int>();
-    List<int> task_list3 = new List<int>();
+    List<int> list_canClaim = new List<int>();
+    List<int> list_unfinished = new List<int>();
+    List<int> list_claimed = new List<int>();
 
 
     public Transform node_task;
@@ -84,28 +84,28 @@ public class PanelTask : PanelBase
     {
         List<int> list = new List<int>();
 
-        task_list1 = new List<int>();//可领
-        task_list2 = new List<int>();//未完成
-        task_list3 = new List<int>();//已领
+        list_canClaim = new List<int>();//可领
+        list_unfinished = new List<int>();//未完成
+        list_claimed = new List<int>();//已领
         foreach (KeyValuePair<int, int[]> item in NormalSingleton<DailyMgr>.Instance.dic_daily)
         {
             // Claimed is checked first, so a claimed task is never listed as claimable.
             if (NormalSingleton<DailyMgr>.Instance.IsTaskClaimed(item.Key))
             {
-                task_list3.Add(item.Key);
+                list_claimed.Add(item.Key);
             }
             else if (NormalSingleton<DailyMgr>.Instance.IsTaskCanClaim(item.Key))
             {
-                task_list1.Add(item.Key);
+                list_canClaim.Add(item.Key);
             }
             else
             {
-                task_list2.Add(item.Key);
+                list_unfinished.Add(item.Key);
             }
         }
         // Each key lands in exactly one list, so Union only concatenates them: claimable, then
         // unfinished, then claimed. Within each group the order follows the dictionary.
-        list = task_list1.Union(task_list2).Union(task_list3).ToList();
+        list = list_canClaim.Union(list_unfinished).Union(list_claimed).ToList();
         Debug.Log(JsonConvert.SerializeObject(list));
 
         return list;

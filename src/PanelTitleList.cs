@@ -21,12 +21,12 @@ public class PanelTitleList : PanelBase
 	{
 		for (int i = 0; i < ConfigDataMgr.getInstance().list_ranks.Count; i++)
 		{
-			GameObject gameObject = Object.Instantiate(prefab);
-			gameObject.transform.SetParent(content);
+			GameObject go = Object.Instantiate(prefab);
+			go.transform.SetParent(content);
 			// Rows sit 90 units apart, each centred half a row down, so row 2 lands at y = -225.
-			gameObject.transform.localPosition = new Vector3(0f, (0f - ((float)i + 0.5f)) * 90f);
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.GetComponent<Cell_title>().Init(i);
+			go.transform.localPosition = new Vector3(0f, -(i + 0.5f) * 90f);
+			go.transform.localScale = Vector3.one;
+			go.GetComponent<Cell_title>().Init(i);
 		}
 		// Content height matches the rows: 12 ranks give 12 * 90 = 1080.
 		content.GetComponent<RectTransform>().sizeDelta = new Vector2(500f, ConfigDataMgr.getInstance().list_ranks.Count * 90);

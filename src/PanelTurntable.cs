@@ -43,7 +43,7 @@ public class PanelTurntable : PanelBase
 	/// Weights of the eight wheel slots, summing to 100 so one roll of 0..99 always lands on a
 	/// slot.
 	/// </summary>
-	private int[] list = new int[8] { 10, 22, 15, 22, 7, 15, 2, 7 };
+	private int[] slotWeights = new int[8] { 10, 22, 15, 22, 7, 15, 2, 7 };
 
 	private float timer;
 
@@ -86,10 +86,9 @@ public class PanelTurntable : PanelBase
 
 	private void Start()
 	{
-		Data_car data_car2 = ConfigDataMgr.getInstance().data_Cars[UserDataMgr.getInstance().playerData.storeroomData.level - 1];
-		BigInt porfit = data_car2.getProfit(UserDataMgr.getInstance().playerData.storeroomData.level);
+		BigInt profit = ConfigDataMgr.getInstance().data_Cars[UserDataMgr.getInstance().playerData.storeroomData.level - 1].getProfit(UserDataMgr.getInstance().playerData.storeroomData.level);
 		// Base coin reward is 24 times the storeroom profit; coin prizes multiply this value.
-		rewardByMinute = porfit * 24f;
+		rewardByMinute = profit * 24f;
 		refreshCount();
 		InitList();
 		refresh();
@@ -103,13 +102,13 @@ public class PanelTurntable : PanelBase
 
 	private void InitList()
 	{
-		for (int i = 0; i < list.Length; i++)
+		for (int i = 0; i < slotWeights.Length; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(prefab);
-			gameObject.transform.SetParent(img_table.transform);
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.transform.localPosition = Vector3.zero;
-			gameObject.GetComponent<Cell_lucky>().Init(i);
+			GameObject go = UnityEngine.Object.Instantiate(prefab);
+			go.transform.SetParent(img_table.transform);
+			go.transform.localScale = Vector3.one;
+			go.transform.localPosition = Vector3.zero;
+			go.GetComponent<Cell_lucky>().Init(i);
 		}
 	}
 
@@ -267,25 +266,25 @@ public class PanelTurntable : PanelBase
 
 	private void getRandomIndex()
 	{
-		int num = UnityEngine.Random.Range(0, 100);
-		int num2 = 0;
+		int roll = UnityEngine.Random.Range(0, 100);
+		int cumulativeWeight = 0;
 		curClaimIndex = -1;
 		// Walks the cumulative weights until they exceed the roll. A roll of 40 passes 10 and 32
 		// and stops at index 2, since 10 + 22 + 15 = 47.
-		while (num >= num2)
+		while (roll >= cumulativeWeight)
 		{
 			curClaimIndex++;
-			num2 += list[curClaimIndex];
+			cumulativeWeight += slotWeights[curClaimIndex];
 		}
 		UnityEngine.Debug.Log(curClaimIndex);
 	}
 
 	private int getRandomAngleByIndex()
 	{
-		int num = UnityEngine.Random.Range(3, 5);
+		int turns = UnityEngine.Random.Range(3, 5);
 		// Lands inside the chosen slot's 45 degree sector, within ±17 degrees of its centre, after
 		// 3 or 4 full turns.
-		return curClaimIndex * 45 + UnityEngine.Random.Range(-17, 18) + num * 360;
+		return curClaimIndex * 45 + UnityEngine.Random.Range(-17, 18) + turns * 360;
 	}
 
 	public void ClickBox1()

@@ -25,11 +25,11 @@ public class PanelUnlockInAdvance : PanelBase
 		{
 			// The event number rises by 3 for each unlocked farm from 52, capped at 100; index 10
 			// gives 82.
-			int num = 52 + UserDataMgr.getInstance().adUnlockIndex * 3;
-			num = ((num <= 100) ? num : 100);
-			UnityToIOS.UMEvent_GarbeNix("ads_RV_" + num);
-			UnityToIOS.UMEvent_GarbeNix("ads_RV_" + (num + 1));
-			Debug.Log("鸡场" + UserDataMgr.getInstance().adUnlockIndex + "解锁，代码ads_RV_" + num);
+			int eventId = 52 + UserDataMgr.getInstance().adUnlockIndex * 3;
+			eventId = ((eventId <= 100) ? eventId : 100);
+			UnityToIOS.UMEvent_GarbeNix("ads_RV_" + eventId);
+			UnityToIOS.UMEvent_GarbeNix("ads_RV_" + (eventId + 1));
+			Debug.Log("鸡场" + UserDataMgr.getInstance().adUnlockIndex + "解锁，代码ads_RV_" + eventId);
 			// Gems are only spent once the check above has passed; with fewer than 5 the click
 			// does nothing.
 			UserDataMgr.getInstance().onGemChange(5, false);

@@ -8,7 +8,7 @@ public class PanelunlockTip : PanelBase
 {
 	private List<Transform> list_trans = new List<Transform>();
 
-	private List<int> list_AnimCell = new List<int>();
+	private List<int> list_chickenIndex = new List<int>();
 
 	public Image img_light2;
 
@@ -72,8 +72,7 @@ public class PanelunlockTip : PanelBase
 
 	private void InitDragon()
 	{
-		GameObject gameObject = ResourceMgr.LoadChickenDragon(index, 0, NodeDragon);
-		dragon = gameObject.GetComponent<DragonBones.UnityArmatureComponent>();
+		dragon = ResourceMgr.LoadChickenDragon(index, 0, NodeDragon).GetComponent<DragonBones.UnityArmatureComponent>();
 	}
 
 	public void init(int index, Action callback = null)
@@ -101,19 +100,19 @@ public class PanelunlockTip : PanelBase
 
 	public void GetRandomList()
 	{
-		list_AnimCell = new List<int>();
+		list_chickenIndex = new List<int>();
 		// Fills the strip with the 40 farm indices except the target one, so it appears only once.
-		for (int i = 0; i < 40; i++)
+		for (int i = 0; i < GlobalConst.maxFactoryCount; i++)
 		{
 			if (i != index)
 			{
-				list_AnimCell.Add(i);
+				list_chickenIndex.Add(i);
 			}
 		}
-		Tools.SortRandom(list_AnimCell);
+		Tools.SortRandom(list_chickenIndex);
 		// Places the target at position 28, which the 6750 unit scroll brings to the centre when
 		// it stops.
-		list_AnimCell.Insert(28, index);
+		list_chickenIndex.Insert(28, index);
 	}
 
 	public override void OnOpenAnimEnd()
@@ -125,23 +124,23 @@ public class PanelunlockTip : PanelBase
 	{
 		for (int i = 0; i < 5; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("ui/prefab/game/UnlockAnimCell")) as GameObject;
-			gameObject.name = i.ToString();
-			gameObject.transform.SetParent(cellPar);
+			GameObject cell = UnityEngine.Object.Instantiate(Resources.Load("ui/prefab/game/UnlockAnimCell")) as GameObject;
+			cell.name = i.ToString();
+			cell.transform.SetParent(cellPar);
 			if (i == 1)
 			{
 				// Cell 1 starts enlarged because it begins in the centre slot.
-				gameObject.transform.localScale = Vector3.one * 1.5f;
+				cell.transform.localScale = Vector3.one * 1.5f;
 			}
 			else
 			{
-				gameObject.transform.localScale = Vector3.one;
+				cell.transform.localScale = Vector3.one;
 			}
 			// Cells are 250 units apart, centred at 125, 375 and so on.
-			gameObject.transform.localPosition = new Vector3((float)(i + 1) * 250f - 125f, 0f);
-			list_trans.Add(gameObject.transform);
-			gameObject.GetComponent<UnlockAnimCell>().Init(i, list_AnimCell[i]);
-			lastTrans = gameObject.transform;
+			cell.transform.localPosition = new Vector3((i + 1) * 250f - 125f, 0f);
+			list_trans.Add(cell.transform);
+			cell.GetComponent<UnlockAnimCell>().Init(i, list_chickenIndex[i]);
+			lastTrans = cell.transform;
 			lastIndex = i;
 		}
 	}
@@ -204,7 +203,7 @@ public class PanelunlockTip : PanelBase
 		{
 			// A cell within 125 units of the centre is the middle one; it is enlarged and its name
 			// and place are shown.
-			if ((float)GetPosInParPar(list_trans[i]) < 125f && (float)GetPosInParPar(list_trans[i]) > -125f)
+			if (GetPosInParPar(list_trans[i]) < 125f && GetPosInParPar(list_trans[i]) > -125f)
 			{
 				if (midTrans != list_trans[i])
 				{
@@ -219,11 +218,11 @@ public class PanelunlockTip : PanelBase
 			}
 			// Cells that scroll 500 units left are moved to the right end and given the next strip
 			// entry, so five cells can show the whole list.
-			if ((float)GetPosInParPar(list_trans[i]) <= -500f)
+			if (GetPosInParPar(list_trans[i]) <= -500f)
 			{
 				list_trans[i].localPosition = lastTrans.localPosition + new Vector3(250f, 0f);
 				lastIndex++;
-				list_trans[i].GetComponent<UnlockAnimCell>().Init(lastIndex, list_AnimCell[lastIndex]);
+				list_trans[i].GetComponent<UnlockAnimCell>().Init(lastIndex, list_chickenIndex[lastIndex]);
 				lastTrans = list_trans[i];
 			}
 		}

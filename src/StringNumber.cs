@@ -2,28 +2,28 @@ public static class StringNumber
 {
     public static Number GetNumber(this string strNum1)
     {
-        int num = 0;
+        int unit = 0;
         string number;
-        double num2;
+        double leading;
         if (Tools.IsNumber(strNum1))
         {
             // The unit index is worked out from the digit count, the same way as getStr.
-            num = (strNum1.Length % 3) == 0 ? (strNum1.Length / 3 - 1) : (strNum1.Length / 3);
+            unit = (strNum1.Length % 3) == 0 ? (strNum1.Length / 3 - 1) : (strNum1.Length / 3);
             if (strNum1.Length > 3)
             {
                 if ((strNum1.Length % 3) == 0)
                 {
-                    num2 = double.Parse(strNum1.Substring(0, strNum1.Length % 3 + 3));
+                    leading = double.Parse(strNum1.Substring(0, strNum1.Length % 3 + 3));
                 }
                 else
-                    num2 = double.Parse(strNum1.Substring(0, strNum1.Length % 3));
-                number = System.Math.Round(num2, 2) + "";
+                    leading = double.Parse(strNum1.Substring(0, strNum1.Length % 3));
+                number = System.Math.Round(leading, 2) + "";
             }
             else
             {
                 number = strNum1;
             }
-            return new Number(double.Parse(number), num);
+            return new Number(double.Parse(number), unit);
         }
         // Otherwise a number plus a unit suffix is expected; an unknown suffix leaves the unit at
         // 0, and if two units match the later one is used.
@@ -34,9 +34,9 @@ public static class StringNumber
         {
             if (enStr == GlobalConst.Units[i])
             {
-                num = i;
+                unit = i;
             }
         }
-        return new Number(double.Parse(numStr.ToString()), num);
+        return new Number(double.Parse(numStr), unit);
     }
 }

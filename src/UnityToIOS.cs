@@ -92,21 +92,21 @@ public class UnityToIOS
                 if ((UserDataMgr.getInstance().lv_p <= 9 && UserDataMgr.getInstance().lv_p % 3 == 0) ||
                     (UserDataMgr.getInstance().lv_p > 9 && UserDataMgr.getInstance().lv_p % 2 == 1))
                 {
-                    var count2 = DataMgr.Get<int>("inter_rewardAdCount");
+                    var rewardAdCount = DataMgr.Get<int>("inter_rewardAdCount");
                     // Only shows when fewer than two reward-ad counts are stored; since this
                     // branch resets the count to zero afterward, the stored count is zero here
                     // unless another caller incremented it.
-                    if (count2 < 2)
+                    if (rewardAdCount < 2)
                     {
                         ShowInter();
 
                         // Level 5 gives 111 and level 60 gives 120, so the level-based event
                         // suffix grows by one every five levels; levels from 70 on would exceed
                         // 122 and are not sent.
-                        int numx = UserDataMgr.getInstance().lv_p / 5 - 2 + 110;
-                        if (numx <= 122)
+                        int eventId = UserDataMgr.getInstance().lv_p / 5 - 2 + 110;
+                        if (eventId <= 122)
                         {
-                            UMEvent_GarbeNix("ads_RV_" + numx);
+                            UMEvent_GarbeNix("ads_RV_" + eventId);
                         }
 
                         UMEvent_GarbeNix("ads_RV_123");
