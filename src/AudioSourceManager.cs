@@ -110,7 +110,7 @@ public class AudioSourceManager : MonoBehaviour
         }
     }
 
-    public bool AudioIsTrue(string audioName)
+    public bool HasAudio(string audioName)
     {
         foreach (AudioSource item in audioSourceList)
         {

@@ -147,7 +147,7 @@ public class Car : MonoBehaviour
             first650=true;
             // Payout = load * doubleProfit * ratio/100 * build-up multiplier; an empty car pays
             // zero.
-            BigInt profit = CurCapacity * (UserDataMgr.getInstance().doubleProfit * UserDataMgr.getInstance().getRatio1() / 100f) * UserDataMgr.getInstance().GetCurBuildUp();
+            BigInt profit = CurCapacity * (UserDataMgr.getInstance().doubleProfit * UserDataMgr.getInstance().getStarupRatio() / 100f) * UserDataMgr.getInstance().GetCurBuildUp();
             UserDataMgr.getInstance().onCoinChange(profit, true);
             UserDataMgr.getInstance().onCurlvCoinChange(profit);
             EventCenter.Broadcast<BigInt>(EventType.ShowCoinTip, profit);
@@ -163,7 +163,7 @@ public class Car : MonoBehaviour
             ObjectPoolSingleton.Instance.JoinPool(this.gameObject, StoreroomCtrl.getInstance().carParent);
         }
 
-        if(UserDataMgr.getInstance().doubleCarSpeed3 >= 2)
+        if(UserDataMgr.getInstance().doubleCarSpeed >= 2)
         {
             if (CurCapacity <= 0)
             {

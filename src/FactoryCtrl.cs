@@ -779,7 +779,7 @@ public class FactoryCtrl : MonoBehaviour
         }
     }
 
-    private void OnApplicationPause(bool focus)
+    private void OnApplicationPause(bool paused)
     {
     }
 
@@ -949,7 +949,7 @@ public class FactoryCtrl : MonoBehaviour
         factoryLvChange(data_cur.index);
         refreshStar();
         // Plot income is shown as 2^star followed by "00%". For example, star 2 shows x400%.
-        UIMgr.getInstance().ShowSuccessTip(0, data_cur.index, string.Format("{0}收益<color=#C92517>x{1}00%</color>\n所有鸡场收益<color=#C92517>x{2}%</color>", data_cur.name, Mathf.Pow(2, data_cur.star), UserDataMgr.getInstance().getRatio1()));
+        UIMgr.getInstance().ShowSuccessTip(0, data_cur.index, string.Format("{0}收益<color=#C92517>x{1}00%</color>\n所有鸡场收益<color=#C92517>x{2}%</color>", data_cur.name, Mathf.Pow(2, data_cur.star), UserDataMgr.getInstance().getStarupRatio()));
     }
 
     public void showDragon_upStar()

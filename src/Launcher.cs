@@ -103,11 +103,11 @@ public class Launcher : MonoBehaviour
 
     }
 
-    private void OnApplicationPause(bool focus)
+    private void OnApplicationPause(bool paused)
     {
-        if (!focus)
+        if (!paused)
         {
-            // On a pause event loading is set to resume; the parameter is a pause flag, not focus.
+            // Coming back to the foreground sets loading to resume.
             startLoading = true;
 
             Debug.Log("进入前台");

@@ -36,8 +36,8 @@ public class LayerBuild : PanelBase
     int clickIndex;
     int cellCount;
     int maxCount;
-    int lastBuildLv_1;
-    int curBuildLv_1;
+    int lastBuildLv;
+    int curBuildLv;
     int cost;
     List<Cell_build> cell_Builds = new List<Cell_build>();
 
@@ -382,7 +382,7 @@ public class LayerBuild : PanelBase
                 // recorded first so ShowTip can compare it after the build ends.
                 UserDataMgr.getInstance().onBoardChange(0 - cost);
                 Debug.Log("解锁");
-                lastBuildLv_1 = UserDataMgr.getInstance().GetBuildLv();
+                lastBuildLv = UserDataMgr.getInstance().GetBuildLv();
                 AudioSourceManager.getInstance().PlayAudio("cuizi");
                 node_bottom.gameObject.SetActive(false);
                 curBuildIndex++;
@@ -422,8 +422,8 @@ public class LayerBuild : PanelBase
     }
     void ShowTip()
     {
-        curBuildLv_1 = UserDataMgr.getInstance().GetBuildLv();
-        if (curBuildLv_1 > lastBuildLv_1)
+        curBuildLv = UserDataMgr.getInstance().GetBuildLv();
+        if (curBuildLv > lastBuildLv)
         {
             Debug.Log("打开界面");
             UIMgr.getInstance().AddPanelByName("PanelNewBuildLvTip", 0, null, Vector3.zero);

@@ -173,7 +173,7 @@ public class LayerHome : LayerBase
     /// </summary>
     private void ProduceAnEgg(Data_factoryInfo data, float y)
     {
-        BigInt egg = data.egg * UserDataMgr.getInstance().doubleeggSpeed3;
+        BigInt egg = data.egg * UserDataMgr.getInstance().doubleEggSpeed;
         UserDataMgr.getInstance().onStockChange(egg, true);
         if (data.index < factories.Count && factories[data.index])
         {

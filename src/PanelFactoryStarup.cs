@@ -140,7 +140,7 @@ public class PanelFactoryStarup : PanelBase
 
         // The reward doubles per star: star 1 shows 200 and then 400.
         text_reward1.text = string.Format(text_dic["PanelFactoryStarup"]["text_reward"], 100 * Mathf.Pow(2, data_cur.star), 100 * Mathf.Pow(2, (data_cur.star + 1)));
-        text_reward2.text = string.Format(text_dic["PanelFactoryStarup"]["text_reward"], UserDataMgr.getInstance().getRatio1(), (UserDataMgr.getInstance().getRatio1() + 2));
+        text_reward2.text = string.Format(text_dic["PanelFactoryStarup"]["text_reward"], UserDataMgr.getInstance().getStarupRatio(), (UserDataMgr.getInstance().getStarupRatio() + 2));
 
 
         text_cost.text = GetCost().ToString();

@@ -41,7 +41,7 @@ public class PanelMyRecord : PanelBase
             day = (Tools.GetCurDayTime() - time_firstLogin) / 86400 + 1;
         }
         text_dayCount.text = string.Format("经营农场的第{0}天",day);
-        text_coinCount.text = BigIntExpand.getStr2(UserDataMgr.getInstance().coin)+"(x"+(UserDataMgr.getInstance().getRatio1() * 
+        text_coinCount.text = BigIntExpand.getStr2(UserDataMgr.getInstance().coin)+"(x"+(UserDataMgr.getInstance().getStarupRatio() * 
             UserDataMgr.getInstance().GetCurBuildUpMyRecord())+"%)";
         text_title.text = NormalSingleton<RankMgr>.Instance.GetRankTitle();
         text_rankCount.text = (NormalSingleton<RankMgr>.Instance.rank + 1).ToString();

@@ -106,7 +106,7 @@ public class PanelStoreroomLvup : PanelBase
     void refreshShow()
     {
         text_title.text = string.Format("{0}", UserDataMgr.getInstance().playerData.storeroomData.level);
-        text_num1.text = BigIntExpand.getStr2(data_cur.getProfit(UserDataMgr.getInstance().playerData.storeroomData.level) * UserDataMgr.getInstance().getRatio1() / 100 * UserDataMgr.getInstance().GetCurBuildUp());
+        text_num1.text = BigIntExpand.getStr2(data_cur.getProfit(UserDataMgr.getInstance().playerData.storeroomData.level) * UserDataMgr.getInstance().getStarupRatio() / 100 * UserDataMgr.getInstance().GetCurBuildUp());
         text_num01.text = "";
         // Level 1 shows 100 and each level adds 1, matching the "+1" beside it.
         text_num2.text = (100 + UserDataMgr.getInstance().playerData.storeroomData.level - 1).ToString();

@@ -15,13 +15,13 @@ public class SuccessTip : MonoBehaviour
     public Sprite[] array_sp_title;
     public Sprite[] array_sp_task;
     public Sprite sp_rank;
-    Queue<DataSuccessTip> queue_type;
+    Queue<DataSuccessTip> queue_tip;
     Sequence seq;
     bool isPlayingAnim;
-    int index = 0;
+    int playCount = 0;
     void Awake()
     {
-        queue_type = new Queue<DataSuccessTip>();
+        queue_tip = new Queue<DataSuccessTip>();
         isPlayingAnim = false;
         InitAnim();
     }
@@ -35,7 +35,7 @@ public class SuccessTip : MonoBehaviour
         Debug.Log("队列加入数值" + type);
         DataSuccessTip data = new DataSuccessTip(type, index, desc);
 
-        queue_type.Enqueue(data);
+        queue_tip.Enqueue(data);
     }
 
 
@@ -86,14 +86,14 @@ public class SuccessTip : MonoBehaviour
         // queued tip waits about 3.3 seconds (0.8 move, 2 hold, 0.5 fade).
         if (!isPlayingAnim && !UserDataMgr.getInstance().IsSuccessTipPause)
         {
-            if (queue_type.Count > 0)
+            if (queue_tip.Count > 0)
             {
 
                 Debug.Log("播放动画");
-                RefreshShow(queue_type.Dequeue());
+                RefreshShow(queue_tip.Dequeue());
                 // The first tip plays the paused sequence; later tips rewind it with Restart,
                 // since Play on a finished sequence would not replay it.
-                if (index == 0)
+                if (playCount == 0)
                 {
                     seq.Play();
                 }
@@ -102,7 +102,7 @@ public class SuccessTip : MonoBehaviour
                     seq.Restart(true);
                 }
 
-                index++;
+                playCount++;
                 isPlayingAnim = true;
 
             }
@@ -165,7 +165,7 @@ public class SuccessTip : MonoBehaviour
 
     void BuildTip()
     {
-        queue_type.Enqueue(data_build);
+        queue_tip.Enqueue(data_build);
     }
 
     void LoadDragon(int index)

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Reward pop-up. imageIndex 1 shows the coin, 2 the egg (the gold egg when doubleeggSpeed3 &gt;
+/// Reward pop-up. imageIndex 1 shows the coin, 2 the egg (the gold egg when doubleEggSpeed &gt;
 /// 1), 3 the gem and 5 the star. Any other value shows no icon.
 /// </summary>
 public class Tip : MonoBehaviour
@@ -37,8 +37,8 @@ public class Tip : MonoBehaviour
         ColorUtility.TryParseHtmlString(fontColor, out color);
         text_desc.color = color;
         img_coin.gameObject.SetActive(imageIndex == 1);
-        img_egg.gameObject.SetActive(imageIndex == 2 && UserDataMgr.getInstance().doubleeggSpeed3 <= 1);
-        img_egg_gold.gameObject.SetActive(imageIndex == 2 && UserDataMgr.getInstance().doubleeggSpeed3 > 1);
+        img_egg.gameObject.SetActive(imageIndex == 2 && UserDataMgr.getInstance().doubleEggSpeed <= 1);
+        img_egg_gold.gameObject.SetActive(imageIndex == 2 && UserDataMgr.getInstance().doubleEggSpeed > 1);
         img_gem.gameObject.SetActive(imageIndex == 3);
         img_star.gameObject.SetActive(imageIndex == 5);
         Anim2();

@@ -20,8 +20,8 @@ public class UIDepth : MonoBehaviour
         }
         else
         {
-            var sprs = GetComponentsInChildren<Renderer>();
-            foreach (var item in sprs)
+            var renderers = GetComponentsInChildren<Renderer>();
+            foreach (var item in renderers)
             {
                 item.sortingOrder = order;
             }

@@ -80,16 +80,16 @@ public class UIMgr : MonoBehaviour
         // allowSceneActivation stays false here, so the scene does not activate until some other
         // code sets it true.
         async.allowSceneActivation = false;
-        // A handler is added on every switch and never removed. Later loads then run loadedEve
+        // A handler is added on every switch and never removed. Later loads then run onSceneLoaded
         // more than once.
-        SceneManager.sceneLoaded += loadedEve;
+        SceneManager.sceneLoaded += onSceneLoaded;
     }
 
     /// <summary>
     /// Puts the scene's root prefab into the loaded scene. Its SceneBase Awake then sets up the UI.
     /// Other scene names load the bare "ui/prefab/" path.
     /// </summary>
-    private static void loadedEve(Scene s, LoadSceneMode l)
+    private static void onSceneLoaded(Scene s, LoadSceneMode l)
     {
         string path = "ui/prefab/";
         switch (s.name)

@@ -472,7 +472,7 @@ public class UserDataMgr
     /// <summary>
     /// 所有鸡场收益倍率（百分比）：每升一星 +2%
     /// </summary>
-    public int getRatio1()
+    public int getStarupRatio()
     {
         return 100 + getStarupCount() * 2;
     }
@@ -496,12 +496,12 @@ public class UserDataMgr
         get { return (buffTargetTime_double > Tools.GetCurTime() ? 2 : 1) * doubleProfit_normal; }
     }
 
-    public int doubleCarSpeed3
+    public int doubleCarSpeed
     {
         get { return buffTargetTime_double > Tools.GetCurTime() ? 2 : 1; }
     }
 
-    public int doubleeggSpeed3
+    public int doubleEggSpeed
     {
         get { return buffTargetTime_egg > Tools.GetCurTime() ? 2 : 1; }
     }

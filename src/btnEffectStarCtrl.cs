@@ -4,7 +4,7 @@ using UnityEngine;
 public class btnEffectStarCtrl : MonoBehaviour
 {
     private Transform effect_click;
-    private Coroutine async;
+    private Coroutine hideRoutine;
 
     public void Awake()
     {
@@ -22,16 +22,16 @@ public class btnEffectStarCtrl : MonoBehaviour
 
         // Stops any pending hide so that a repeat click keeps the effect visible for 0.7 s after
         // the latest click.
-        if (async != null)
+        if (hideRoutine != null)
             StopCoroutine("hideEffect");
 
-        async = StartCoroutine("hideEffect");
+        hideRoutine = StartCoroutine("hideEffect");
     }
 
     IEnumerator hideEffect()
     {
         yield return new WaitForSeconds(0.7f);
         effect_click.gameObject.SetActive(false);
-        async = null;
+        hideRoutine = null;
     }
 }

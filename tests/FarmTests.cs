@@ -94,7 +94,7 @@ public class FarmTests
     {
         TestGame.Boot(TestGame.Passed("playerlv", 5, "factories_data", HomeTests.Farms(1, 50)));
         BigInt egg = new Data_factoryInfo(1, 1, 0).egg;
-        Assert.Equal(100, TestGame.User.getRatio1());
+        Assert.Equal(100, TestGame.User.getStarupRatio());
         TestGame.Click("factory1", "onLvupClick");
         TestGame.Click("PanelFactoryStarup", "onBtnClick");
         TestGame.Wait(4);
@@ -105,7 +105,7 @@ public class FarmTests
         Assert.Equal(1, farm.data_cur.star);
         Assert.Equal((egg * 2).value, farm.data_cur.egg.value);
         Assert.Equal(1, TestGame.User.getStarupCount());
-        Assert.Equal(102, TestGame.User.getRatio1());
+        Assert.Equal(102, TestGame.User.getStarupRatio());
         Assert.Equal(1, FactoriesMgr.Instance.GetSkinByIndex(1));
         Assert.Equal(1, PlayerPrefs.GetInt("starup_times"));
         Assert.False(TestGame.User.IsSuccessTipPause);

@@ -14,7 +14,7 @@ public class ProfileTests
         TestGame.Click("PanelNormalBuff", "onZeroClick");
         Assert.InRange(TestGame.User.buffTargetTime_egg - Tools.GetCurTime(), 598, 600);
         Assert.Equal(0, TestGame.User.buff_egg_lv);
-        Assert.Equal(2, TestGame.User.doubleeggSpeed3);
+        Assert.Equal(2, TestGame.User.doubleEggSpeed);
         BigInt egg = TestGame.Find<FactoryCtrl>("factory0").data_cur.egg;
         BigInt stock = TestGame.User.stock;
         EventCenter.Broadcast(EventType.ProduceAnEgg, TestGame.Find<FactoryCtrl>("factory0").data_cur, 0f);
@@ -34,7 +34,7 @@ public class ProfileTests
         Assert.Equal(2, TestGame.User.gem);
         TestGame.Restart();
         Assert.Equal(1, TestGame.User.buff_egg_lv);
-        Assert.Equal(2, TestGame.User.doubleeggSpeed3);
+        Assert.Equal(2, TestGame.User.doubleEggSpeed);
     }
 
     [Fact]
@@ -47,7 +47,7 @@ public class ProfileTests
         TestGame.Click("PanelNormalBuff", "onAdClick");
         TestGame.Wait(1);
         Assert.Equal(2, TestGame.User.doubleProfit);
-        Assert.Equal(2, TestGame.User.doubleCarSpeed3);
+        Assert.Equal(2, TestGame.User.doubleCarSpeed);
         Assert.Equal(1, TestGame.User.buff_double_lv);
         BigInt coin = TestGame.User.coin;
         TestGame.User.onStockChange(new BigInt(1000), true);
@@ -65,7 +65,7 @@ public class ProfileTests
         TestGame.Boot(TestGame.Passed("lastLoginDay", Tools.GetCurDayTime() - 86400, "first_eggBuff", 1, "gem", 1000,
             "buff_egg_lv", 3, "buffTargetTime_egg", now - 5, "buff_egg_sumTime", 600));
         Assert.Equal(0, TestGame.User.buff_egg_lv);
-        Assert.Equal(1, TestGame.User.doubleeggSpeed3);
+        Assert.Equal(1, TestGame.User.doubleEggSpeed);
         TestGame.Click("LayerHome", "onBuffEggClick");
         Assert.Equal("00:00:00", TestGame.Text("PanelNormalBuff/text_bar"));
         for (int i = 0; i < 6; i++)
