@@ -68,7 +68,7 @@ public class CGCtrl : MonoBehaviour
         content = ConfigDataMgr.getInstance().text_dic["CGCtrl"]["text_desc"];
         // Vertical offset for screens taller than the 750x1334 reference, e.g. 1080x2340 gives
         // (2340/1080*750-1334)/5 = 58.2.
-        y = (Screen.height / (Screen.width * 1.0f) * 750 - 1334) / 5;
+        y = (Screen.height / (Screen.width * 1.0f) * GlobalConst.DesignWidth - GlobalConst.DesignHeight) / 5;
         image.transform.localPosition = new Vector3(0, 58 - y);
         desc.transform.localPosition = new Vector3(0, 120 + y);
 

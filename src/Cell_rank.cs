@@ -192,7 +192,7 @@ public class Cell_rank : MonoBehaviour
 
         //引导步骤判断
         if (!UserDataMgr.getInstance().isGuidePassed)
-            DataMgr.Set("guide_rank_holdShares", 1);
+            DataMgr.Set(DataKey.GUIDE_CLICK_RANK_HOLDSHARES, 1);
     }
 
     private void ShowEffect()

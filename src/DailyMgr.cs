@@ -71,23 +71,20 @@ public class DailyMgr : NormalSingleton<DailyMgr>
         InitDailyTaskDic();
         UserDataMgr.getInstance().GetBuffLv(true);
         count_lucky = 0;
-        // The key is spelled "cout_lucky" here and in DataKey. Renaming it would orphan values
-        // that are already saved.
-        DataMgr.Set<int>("cout_lucky", count_lucky);
+        DataMgr.Set<int>(DataKey.DAILY_COUNT_LUCKY, count_lucky);
 
         count_getBoard = 10;
-        // The key is spelled "cout_getBoard" here and in DataKey, so keep both spellings in step.
-        DataMgr.Set<int>("cout_getBoard", count_getBoard);
+        DataMgr.Set<int>(DataKey.DAILY_COUNT_BOARD, count_getBoard);
         count_express = 6;
-        DataMgr.Set<int>("count_express", count_express);
+        DataMgr.Set<int>(DataKey.DAILY_COUNT_EXPRESS, count_express);
         count_addCoin = 5;
-        DataMgr.Set<int>("count_addCoin", count_addCoin);
+        DataMgr.Set<int>(DataKey.DAILY_COUNT_ADD_COIN, count_addCoin);
         timeStamp_nextExpress = 0;
-        DataMgr.Set<int>("time_nextExpress", timeStamp_nextExpress);
+        DataMgr.Set<int>(DataKey.TS_NEXT_EXPRESS, timeStamp_nextExpress);
         // Holds one flag per lucky box: 0 means unclaimed, 1 means claimed. CheckLuckyRed reads
         // the three boxes against 3, 6 and 10 wheel ads.
         array_luckyBoxState = new int[3];
-        DataMgr.Set<string>("luckyBoxState", JsonConvert.SerializeObject(array_luckyBoxState));
+        DataMgr.Set<string>(DataKey.LUCKY_BOX_STATE, JsonConvert.SerializeObject(array_luckyBoxState));
     }
 
     /// <summary>
@@ -100,15 +97,15 @@ public class DailyMgr : NormalSingleton<DailyMgr>
         interCloseCount = 15;
         GetDailyTaskDic();
         UserDataMgr.getInstance().GetBuffLv(false);
-        count_lucky = DataMgr.Get<int>("cout_lucky");
+        count_lucky = DataMgr.Get<int>(DataKey.DAILY_COUNT_LUCKY);
 
-        count_getBoard = DataMgr.Get<int>("cout_getBoard");
-        count_express = DataMgr.Get<int>("count_express");
-        count_addCoin = DataMgr.Get<int>("count_addCoin");
-        timeStamp_nextExpress = DataMgr.Get<int>("time_nextExpress");
+        count_getBoard = DataMgr.Get<int>(DataKey.DAILY_COUNT_BOARD);
+        count_express = DataMgr.Get<int>(DataKey.DAILY_COUNT_EXPRESS);
+        count_addCoin = DataMgr.Get<int>(DataKey.DAILY_COUNT_ADD_COIN);
+        timeStamp_nextExpress = DataMgr.Get<int>(DataKey.TS_NEXT_EXPRESS);
         // This relies on RefreshDaily having saved the array at least once. ChangeBoxState and
         // CheckLuckyRed index into it without a check.
-        array_luckyBoxState = JsonConvert.DeserializeObject<int[]>(DataMgr.Get<string>("luckyBoxState"));
+        array_luckyBoxState = JsonConvert.DeserializeObject<int[]>(DataMgr.Get<string>(DataKey.LUCKY_BOX_STATE));
     }
 
     /// <summary>
@@ -117,7 +114,7 @@ public class DailyMgr : NormalSingleton<DailyMgr>
     public void ChangeLuckyCount()
     {
         count_lucky++;
-        DataMgr.Set<int>("cout_lucky", count_lucky);
+        DataMgr.Set<int>(DataKey.DAILY_COUNT_LUCKY, count_lucky);
     }
     /// <summary>
     /// The index must be 0 to 2.
@@ -125,7 +122,7 @@ public class DailyMgr : NormalSingleton<DailyMgr>
     public void ChangeBoxState(int index)
     {
         array_luckyBoxState[index] = 1;
-        DataMgr.Set<string>("luckyBoxState", JsonConvert.SerializeObject(array_luckyBoxState));
+        DataMgr.Set<string>(DataKey.LUCKY_BOX_STATE, JsonConvert.SerializeObject(array_luckyBoxState));
     }
     public bool CheckLuckyRed()
     {
@@ -161,8 +158,8 @@ public class DailyMgr : NormalSingleton<DailyMgr>
                 timeStamp_nextExpress = Tools.GetNextDayTime();
             }
 
-            DataMgr.Set<int>("count_express", count_express);
-            DataMgr.Set<int>("time_nextExpress", timeStamp_nextExpress);
+            DataMgr.Set<int>(DataKey.DAILY_COUNT_EXPRESS, count_express);
+            DataMgr.Set<int>(DataKey.TS_NEXT_EXPRESS, timeStamp_nextExpress);
             EventCenter.Broadcast(EventType.ExpressCountChange);
         }
     }
@@ -180,7 +177,7 @@ public class DailyMgr : NormalSingleton<DailyMgr>
         if(count_getBoard > 0)
         {
             count_getBoard--;
-            DataMgr.Set<int>("cout_getBoard", count_getBoard);
+            DataMgr.Set<int>(DataKey.DAILY_COUNT_BOARD, count_getBoard);
         }
     }
 
@@ -200,7 +197,7 @@ public class DailyMgr : NormalSingleton<DailyMgr>
             // Progress can grow past the target, and GetTaskCount clamps it for display. The tip
             // only fires on an exact match, so it shows once.
             dic_daily[index][0]++;
-            DataMgr.Set<string>("dailyTask", JsonConvert.SerializeObject(dic_daily));
+            DataMgr.Set<string>(DataKey.DAILY_TASK, JsonConvert.SerializeObject(dic_daily));
             if(dic_daily[index][0]== dic_daily[index][1])
             {
                 UIMgr.getInstance().ShowSuccessTip(3, index, ConfigDataMgr.getInstance().dic_daily[index].getInfoStr());
@@ -226,7 +223,7 @@ public class DailyMgr : NormalSingleton<DailyMgr>
             PlayerPrefs.SetInt("P_taskCount", UserDataMgr.getInstance().P_taskCount);
             dic_daily[index][2] = 1;
             EventCenter.Broadcast(EventType.refreshTaskList);
-            DataMgr.Set<string>("dailyTask", JsonConvert.SerializeObject(dic_daily));
+            DataMgr.Set<string>(DataKey.DAILY_TASK, JsonConvert.SerializeObject(dic_daily));
         }
     }
 
@@ -352,7 +349,7 @@ public class DailyMgr : NormalSingleton<DailyMgr>
                 Debug.Log(string.Format("任务<" + pair.Value.getInfoStr() + ">不满足完成条件，已移除"));
             }
         }
-        DataMgr.Set<string>("dailyTask", JsonConvert.SerializeObject(dic_daily));
+        DataMgr.Set<string>(DataKey.DAILY_TASK, JsonConvert.SerializeObject(dic_daily));
         Debug.Log(JsonConvert.SerializeObject(dic_daily));
     }
     /// <summary>
@@ -362,15 +359,15 @@ public class DailyMgr : NormalSingleton<DailyMgr>
     {
         Debug.Log("当天非首次登录");
         // With no saved list, a fresh one is built and saved.
-        if (string.IsNullOrEmpty(DataMgr.Get<string>("dailyTask")))
+        if (string.IsNullOrEmpty(DataMgr.Get<string>(DataKey.DAILY_TASK)))
         {
             InitDailyTaskDic();
         }
         else
         {
-            dic_daily = JsonConvert.DeserializeObject<Dictionary<int, int[]>>(DataMgr.Get<string>("dailyTask"));
+            dic_daily = JsonConvert.DeserializeObject<Dictionary<int, int[]>>(DataMgr.Get<string>(DataKey.DAILY_TASK));
         }
-        Debug.Log(DataMgr.Get<string>("dailyTask"));
+        Debug.Log(DataMgr.Get<string>(DataKey.DAILY_TASK));
     }
 
     /// <summary>

@@ -1,7 +1,6 @@
 /// <summary>
 /// PlayerPrefs key strings. Several values keep their stored spellings, such as "cout_lucky" and
-/// "cout_getBoard". DailyMgr and FactoriesMgr also use some of these strings as literals, so a
-/// changed value must be changed there too, or saved data becomes unreadable.
+/// "cout_getBoard": a changed value would leave saved data unread.
 /// </summary>
 public class DataKey
 {

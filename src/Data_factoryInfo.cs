@@ -87,7 +87,7 @@ public class Data_factoryInfo {
 
     private float getTime() {
         // Seconds per cycle: 10 at speed 100, about 9.09 at speed 110.
-        return (10f * (100f / (float)speed));
+        return (10f * (100f / speed));
     }
 
     /// <summary>
@@ -130,14 +130,14 @@ public class Data_factoryInfo {
     private BigInt getEgg() {
         // Every three config indexes add one exponent step to the number, while index % 3 scales
         // the mantissa by 1, 10 or 100 within that step.
-        int eggCount = data.index / 3;
+        int unit = data.index / 3;
         float buff = 1f;
         // A barn in the prop buff list produces 30% more.
         if (UserDataMgr.getInstance().list_propBuff_factoryIndex.Contains(index)) {
             buff = 1.3f;
         }
         return BigIntExpand.getBigInt(ExpandClass.getStrNumber(
-            new Number((int)(double)(getNormalEgg() * Mathf.Pow(10f, (float)(data.index % 3)) * Mathf.Pow(2f, star)*buff), eggCount)
+            new Number((int)(getNormalEgg() * Mathf.Pow(10f, data.index % 3) * Mathf.Pow(2f, star)*buff), unit)
         ), true);
 
     }
@@ -171,7 +171,7 @@ public class Data_factoryInfo {
     /// </summary>
     public Data_factoryInfo getNextStarData() {
         // Star caps at 3; a star-up restarts the level at 1.
-        if (star < 3) {
+        if (star < GlobalConst.FactoryMaxStar) {
             return new Data_factoryInfo(index, 1, star + 1);
         }
         return null;
@@ -184,7 +184,7 @@ public class Data_factoryInfo {
         if (level < GlobalConst.FactoryMaxLevel) {
             return new Data_factoryInfo(index, level + 1, star);
         }
-        else if (star<3) {
+        else if (star < GlobalConst.FactoryMaxStar) {
             return new Data_factoryInfo(index, 1, star+1);
         }
         return null;

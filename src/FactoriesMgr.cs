@@ -41,7 +41,7 @@ public class FactoriesMgr : NormalSingleton<FactoriesMgr>
             for (int i = 0; i < GlobalConst.maxFactoryCount; i++)
             {
                 FactoryData data = new FactoryData();
-                data.level = i == 0 ? 0 : 0;
+                data.level = 0;
                 data.index = i;
                 data.star = 0;
                 list_factoryDatas.Add(data);
@@ -96,7 +96,7 @@ public class FactoriesMgr : NormalSingleton<FactoriesMgr>
 
     public void onUnlockAdCountAdd(int index,int needCount)
     {
-        int[] array = new int[2];
+        int[] array;
         if (!WatchedAdCount.TryGetValue(index, out array))
         {
             array = new int[2];   
@@ -109,8 +109,7 @@ public class FactoriesMgr : NormalSingleton<FactoriesMgr>
 
     private void SaveFactoryData()
     {
-        // Same string as DataKey.FACTORIES_DATA, which GetFactoryDatas reads.
-        DataMgr.Set<string>("factories_data", JsonConvert.SerializeObject(list_factoryDatas));
+        DataMgr.Set<string>(DataKey.FACTORIES_DATA, JsonConvert.SerializeObject(list_factoryDatas));
     }
 
     private void GetSkinIndexList()

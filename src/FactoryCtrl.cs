@@ -566,7 +566,7 @@ public class FactoryCtrl : MonoBehaviour
             }
             else
             {
-                if (data_cur.star < 3)
+                if (data_cur.star < GlobalConst.FactoryMaxStar)
                 {
                     text_lv.text = ConfigDataMgr.getInstance().text_dic["FactoryCtrl"]["text_starup"];
                     img_skin.gameObject.SetActive(false);
@@ -600,7 +600,7 @@ public class FactoryCtrl : MonoBehaviour
         if (data_cur.level == GlobalConst.FactoryMaxLevel)
         {
             img_up.gameObject.SetActive(false);
-            if (data_cur.star < 3)
+            if (data_cur.star < GlobalConst.FactoryMaxStar)
             {
                 btn_lvup.GetComponent<Image>().overrideSprite = array_sp_btn[2];
                 text_lv.text = "升阶";
@@ -686,7 +686,7 @@ public class FactoryCtrl : MonoBehaviour
             refreshChickenData();
             return;
         }
-        if (data_cur.star < 3)
+        if (data_cur.star < GlobalConst.FactoryMaxStar)
         {
             UIMgr.getInstance().AddPanelByName("PanelFactoryStarup", 2, () =>
             {

@@ -20,7 +20,7 @@ public class GuideMgr : MonoBehaviour
     void Start()
     {
         InitHandAnim();
-        holeImage.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(750, 750 * ((float)Screen.height / Screen.width));
+        holeImage.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(GlobalConst.DesignWidth, GlobalConst.DesignWidth * ((float)Screen.height / Screen.width));
         if (Tools.IsPad())
         {
             holeImage.transform.GetComponent<RectTransform>().sizeDelta = new Vector3(GlobalConst.DesignWidth, GlobalConst.DesignHeight );

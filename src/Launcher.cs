@@ -49,11 +49,11 @@ public class Launcher : MonoBehaviour
         Tracking.Instance.setEvent("event_5");
 
         img_timebg.GetComponent<CanvasGroup>().alpha = 0;
-        int index = DataMgr.Get<int>("load_dragonIndex");
-        DataMgr.Set<int>("load_dragonIndex", index + 1);
+        int index = DataMgr.Get<int>(DataKey.LOAD_DRAGON_INDEX);
+        DataMgr.Set<int>(DataKey.LOAD_DRAGON_INDEX, index + 1);
         // The stored counter moves on by one each launch, so the mascot cycles through 40
         // variants.
-        GameObject dragon =  ResourceMgr.LoadChickenDragon(index % 40, 0, img_icon.transform);
+        GameObject dragon =  ResourceMgr.LoadChickenDragon(index % GlobalConst.maxFactoryCount, 0, img_icon.transform);
         // The negative x scale mirrors the mascot horizontally.
         dragon.transform.localScale = new Vector3(-35, 35, 35);
     }

@@ -267,7 +267,7 @@ public class PanelFactoryLvup : PanelBase
         }
         else if (data_cur.level >= GlobalConst.FactoryMaxLevel)
         {
-            if (data_cur.star < 3)
+            if (data_cur.star < GlobalConst.FactoryMaxStar)
             {
                 data_cur = new Data_factoryInfo(data_cur.index, 1, data_cur.star + 1);
             }

@@ -55,7 +55,7 @@ public class PanelMyRecord : PanelBase
         // Two entries of buildDatas are left out of the total, so 12 configured builds show as
         // "n/10".
         text_buildCount.text = PlayerPrefs.GetInt("curBuildIndex")+"/"+(ConfigDataMgr.getInstance().buildDatas.Length-2);
-        text_kuaidiCount.text = DataMgr.Get<int>("sum_kuaidi").ToString();
+        text_kuaidiCount.text = DataMgr.Get<int>(DataKey.SUM_EXPRESS_COUNT).ToString();
         text_signinWeeklyCount.text = UserDataMgr.getInstance().sum_signinWeeklyCount.ToString();
         text_adCount.text = PlayerPrefs.GetInt("P_rewardAdCount").ToString();
     }

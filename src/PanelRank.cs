@@ -108,7 +108,7 @@ public class PanelRank : PanelBase
 
     void CheckGuideHoldShare()
     {
-        if(!UserDataMgr.getInstance().isGuidePassed&& DataMgr.Get<int>("guide_rank_holdShares") == 0)
+        if(!UserDataMgr.getInstance().isGuidePassed&& DataMgr.Get<int>(DataKey.GUIDE_CLICK_RANK_HOLDSHARES) == 0)
         {
             // The guide targets the last cell's button, so it assumes at least one cell exists.
             guide.position = list_rank[list_rank.Count-1].img_btn.transform.position;
@@ -140,9 +140,9 @@ public class PanelRank : PanelBase
     {
         // A stored value of 1 means the guide step is done, so the next guide step is broadcast; 0
         // means it is pending and the hand is restored.
-        if (!UserDataMgr.getInstance().isGuidePassed&& DataMgr.Get<int>("guide_rank_holdShares") == 1)
+        if (!UserDataMgr.getInstance().isGuidePassed&& DataMgr.Get<int>(DataKey.GUIDE_CLICK_RANK_HOLDSHARES) == 1)
             EventCenter.Broadcast(EventType.ShowGuide);
-        if (!UserDataMgr.getInstance().isGuidePassed && DataMgr.Get<int>("guide_rank_holdShares") == 0)
+        if (!UserDataMgr.getInstance().isGuidePassed && DataMgr.Get<int>(DataKey.GUIDE_CLICK_RANK_HOLDSHARES) == 0)
             UIMgr.getInstance().panelParent.GetComponentInChildren<PanelGuide>().ReShowHand();
         close();
 

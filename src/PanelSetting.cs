@@ -99,13 +99,13 @@ public class PanelSetting : PanelBase
                         // maxes three factories; the rest are reset.
                         if (i<= int.Parse(inputField1.text))
                         {
-                            data.level = 50;
+                            data.level = GlobalConst.FactoryMaxLevel;
                             data.index = i;
-                            data.star = 3;
+                            data.star = GlobalConst.FactoryMaxStar;
                         }
                         else
                         {
-                            data.level = (i == 0 ? 0 : 0);
+                            data.level = 0;
                             data.index = i;
                             data.star = 0;
                         }

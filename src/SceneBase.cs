@@ -271,7 +271,7 @@ public class SceneBase : MonoBehaviour
                     panel.transform.Find("mask").GetComponent<CanvasGroup>().alpha = 0f;
                     panel.transform.Find("mask").GetComponent<CanvasGroup>().DOFade(1f, 0.2f);
 
-                    panel.transform.Find("panel").localPosition = new Vector3(-750, 0f, 0f);
+                    panel.transform.Find("panel").localPosition = new Vector3(-GlobalConst.DesignWidth, 0f, 0f);
                     panel.transform.Find("panel").DOLocalMoveX(0, 0.3f).SetEase(Ease.OutBack).OnComplete(() => {
                         isAddingPanel = false;
                         UIMgr.getInstance().setBlockState(false);

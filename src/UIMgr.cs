@@ -33,8 +33,8 @@ public class UIMgr : MonoBehaviour
 
     public AsyncOperation async;
 
-    public float Screenx = 750f;
-    public float Screeny = 1334f;
+    public float Screenx = GlobalConst.DesignWidth;
+    public float Screeny = GlobalConst.DesignHeight;
 
     public static UIMgr getInstance()
     {
@@ -59,7 +59,7 @@ public class UIMgr : MonoBehaviour
         switchToFirstScene();
         // The design width is fixed at 750 and the height follows the screen aspect. For example,
         // 1080x2340 gives 750*2340/1080 = 1625.
-        Screeny = 750f * 1.0f * Screen.height / Screen.width;
+        Screeny = GlobalConst.DesignWidth * 1.0f * Screen.height / Screen.width;
     }
     // Start is called before the first frame update
     void Start()
