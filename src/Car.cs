@@ -192,7 +192,7 @@ public class Car : MonoBehaviour
         // used, so list_sp needs six entries.
         if (tweenerMove.timeScale <= StoreroomCtrl.getInstance().getSpeed())
         {
-            img_car.gameObject.SetActive(imgType == 0 ? false : true);
+            img_car.gameObject.SetActive(imgType != 0);
             if (imgType == 1)
             {
                 img_car.overrideSprite = list_sp[0];
@@ -208,7 +208,7 @@ public class Car : MonoBehaviour
         }
         else
         {
-            img_car.gameObject.SetActive(imgType == 0 ? false : true);
+            img_car.gameObject.SetActive(imgType != 0);
             if (imgType == 1)
             {
                 img_car.overrideSprite = list_sp[3];
@@ -226,7 +226,7 @@ public class Car : MonoBehaviour
         {
             // Double-profit effect shows only while the car image is visible and the double buff
             // has not expired.
-            effect_double.gameObject.SetActive(UserDataMgr.getInstance().buffTargetTime_double > Tools.GetCurTime() ? true : false);
+            effect_double.gameObject.SetActive(UserDataMgr.getInstance().buffTargetTime_double > Tools.GetCurTime());
         }
         else
         {

@@ -21,7 +21,6 @@ public class IOSToUnity : MonoBehaviour {
         // source of truth.
         SetAdCount();
 
-        string str = "";
         UnityToIOS.UMEvent_GarbeNix("ads_RV_6");
         switch (UserDataMgr.getInstance().adName) {
             case "outline":
@@ -89,7 +88,6 @@ public class IOSToUnity : MonoBehaviour {
                 EventCenter.Broadcast(EventType.ad_fastBuild);
                 break;
             case "gift":
-                str = "ad_tujian";
                 EventCenter.Broadcast(EventType.ad_gift);
                 break;
             case "bonus":

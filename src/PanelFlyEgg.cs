@@ -120,7 +120,7 @@ public class PanelFlyEgg : PanelBase
     {
         // Counts toward daily task 5, then shows the payout confirmation for reward2.
         NormalSingleton<DailyMgr>.Instance.ChangeTaskCount(5);
-        LayerHome.getInstance().openConfirm(0, reward2, () => {; ; });
+        LayerHome.getInstance().openConfirm(0, reward2, () => { });
 
         UserDataMgr.getInstance().refreshFlyCount();
 

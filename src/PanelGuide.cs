@@ -112,7 +112,7 @@ public class PanelGuide : PanelBase
 
     void AsyncUnlockGuide()
     {
-        // Waits 2.3 s, presumably for the TimeAnim call, before starting the first step.
+        // Waits 2.3 s, past the 2 s scroll that TimeAnim starts, before starting the first step.
         Invoke("ShowGuide3", 2.3f);
     }
     void ShowGuide3()

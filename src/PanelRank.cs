@@ -37,7 +37,7 @@ public class PanelRank : PanelBase
         {
             UIMgr.getInstance().panelParent.GetComponentInChildren<PanelGuide>().HideHand();
             // Endless yoyo bob of the guide pointer, 12 units down and back every 0.4 s.
-            node_point.DOBlendableLocalMoveBy(new Vector3(0, -12), 0.4f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo); ;
+            node_point.DOBlendableLocalMoveBy(new Vector3(0, -12), 0.4f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
         }
         InitAnim();
     }
@@ -76,7 +76,6 @@ public class PanelRank : PanelBase
 
     void InitList()
     {
-        list_rankdata = new List<RankData>();
         // The list is replaced by the manager's shared list, so the panel reads the same instance
         // the manager holds.
         list_rankdata = NormalSingleton<RankMgr>.Instance.list_rankdata;

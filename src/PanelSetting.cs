@@ -144,9 +144,9 @@ public class PanelSetting : PanelBase
             case 11:
                 if (Tools.IsNumber(inputField1.text))
                 {
-                    int index = int.Parse(inputField1.text);
+                    int ratio = int.Parse(inputField1.text);
                   
-                    UserDataMgr.getInstance().doubleProfit_normal = index;
+                    UserDataMgr.getInstance().doubleProfit_normal = ratio;
                     PlayerPrefs.SetInt("doublePrefit_normal", UserDataMgr.getInstance().doubleProfit_normal);
                     UIMgr.getInstance().showTip("修改成功");
                 }

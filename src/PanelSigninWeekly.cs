@@ -105,14 +105,14 @@ public class PanelSigninWeekly : PanelBase
             UserDataMgr.getInstance().onUnlockBookData(bookdata.index);
             UIMgr.getInstance().AddPanelByName("PanelSigninConfirm", 0, () => {
                
-               ((PanelSigninConfirm)UIMgr.getInstance().panelParent.Find("PanelSigninConfirm").GetComponent(typeof(PanelSigninConfirm))).init(bookdata, delegate ()
+               UIMgr.getInstance().panelParent.Find("PanelSigninConfirm").GetComponent<PanelSigninConfirm>().init(bookdata, delegate ()
                 {
-                    LayerHome.getInstance().openConfirm(1, rewardCount, (System.Action)(() => { }));
+                    LayerHome.getInstance().openConfirm(1, rewardCount, () => { });
                 });
             });
         } else
         {
-            LayerHome.getInstance().openConfirm(1, rewardCount, (System.Action)(() => { }));
+            LayerHome.getInstance().openConfirm(1, rewardCount, () => { });
         }
     }
 

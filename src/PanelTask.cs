@@ -40,7 +40,6 @@ public class PanelTask : PanelBase
 
     public void refreshTaskCell()
     {
-        indexList = new List<int>();
         indexList = initIndex();
 
         // Existing cells are reused when there are enough children. This assumes list_cell holds

@@ -37,14 +37,10 @@ public class Panelwanfa : PanelBase
 
 	private void RefreshBtnShow()
 	{
-		Image image = btn_last.GetComponent<Image>();
 		// Greys the previous button on page 0 and the next button on page 4, so the screen has
 		// five pages.
-		Material material = ((pageIndex == 0) ? LayerHome.getInstance().material_gray : null);
-		image.material = material;
-		Image image2 = btn_next.GetComponent<Image>();
-		Material material2 = ((pageIndex == 4) ? LayerHome.getInstance().material_gray : null);
-		image2.material = material2;
+		btn_last.GetComponent<Image>().material = ((pageIndex == 0) ? LayerHome.getInstance().material_gray : null);
+		btn_next.GetComponent<Image>().material = ((pageIndex == 4) ? LayerHome.getInstance().material_gray : null);
 	}
 
 	public void OnCloseClick()

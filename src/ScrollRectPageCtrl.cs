@@ -126,7 +126,7 @@ public class ScrollRectPageCtrl : MonoBehaviour, IBeginDragHandler,IEndDragHandl
         }
 
         // A Panelwanfa must exist among the parents, or this call throws.
-        GetComponentInParent<Panelwanfa>().SetPage(pageIndex); ;
+        GetComponentInParent<Panelwanfa>().SetPage(pageIndex);
         targetHzPos = pageArray[pageIndex];
 
     }

@@ -257,8 +257,7 @@ public class UIMgr : MonoBehaviour
     public void showGemAnim(BigInt count, System.Action callback = null, Transform startTrs = null)
     {
         // int.Parse throws when the value is larger than int or not numeric.
-        int cou = int.Parse(count.value);
-        showGemAnim(cou, callback, startTrs);
+        showGemAnim(int.Parse(count.value), callback, startTrs);
     }
 
     public void showGemAnim(int count, System.Action callback = null, Transform startTrs = null)
