@@ -41,7 +41,6 @@ public class ProfileTests
     public void TheDoubleIncomeAdDoublesWhatCarsPay()
     {
         TestGame.Boot(TestGame.Passed("first_doubleBuff", 1));
-        BigInt load = new BigInt(100);
         Assert.Equal(1, TestGame.User.doubleProfit);
         TestGame.Click("LayerHome", "onBuffDoubleClick");
         TestGame.Click("PanelNormalBuff", "onAdClick");
@@ -53,8 +52,8 @@ public class ProfileTests
         TestGame.User.onStockChange(new BigInt(1000), true);
         TestGame.Wait(12);
         BigInt paid = TestGame.User.coin - coin;
-        long load1 = long.Parse(ConfigDataMgr.getInstance().data_Cars[0].getProfit(1).value);
-        Assert.Equal(0, long.Parse(paid.value) % (2 * load1));
+        long load = long.Parse(ConfigDataMgr.getInstance().data_Cars[0].getProfit(1).value);
+        Assert.Equal(0, long.Parse(paid.value) % (2 * load));
         Assert.True(paid > 0);
     }
 
